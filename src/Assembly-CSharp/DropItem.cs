@@ -19,20 +19,20 @@ public class DropItem : MonoBehaviour
 
             if (item == "shield")
             {
-                other.gameObject.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>().getAnimator().Play("PickUp");
+                other.gameObject.GetComponent<ThirdPersonCharacter>().getAnimator().Play("PickUp");
                 other.gameObject.GetComponent<Player>().PickUpShield();
                 Destroy(this.gameObject);
             }
             if (item == "stone" && other.gameObject.GetComponent<Player>().slingShot.slingShot_r.activeInHierarchy)
             {
              
-                other.gameObject.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>().getAnimator().Play("PickUp");
+                other.gameObject.GetComponent<ThirdPersonCharacter>().getAnimator().Play("PickUp");
                 other.gameObject.GetComponent<Player>().PickUpStone();
                 Destroy(this.gameObject);
             }
             if (item == "iron_pipe")
             {
-                other.gameObject.GetComponent<UnityStandardAssets.Characters.ThirdPerson.ThirdPersonCharacter>().getAnimator().Play("PickUp");
+                other.gameObject.GetComponent<ThirdPersonCharacter>().getAnimator().Play("PickUp");
                 other.gameObject.GetComponent<Player>().PickUpRightHandItem();
 
                 Destroy(this.gameObject);

@@ -37,7 +37,8 @@ public class Weapon : Item
         block,
         collision,
         collision2,
-        knock_down
+        knock_down,
+        normal
     };
 
     

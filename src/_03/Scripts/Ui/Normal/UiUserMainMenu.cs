@@ -115,6 +115,11 @@ public class UiUserMainMenu : MonoBehaviour
 
     public void SettingsApply()
     {
+        Settings settings = DataManager.Instance.settingsData;
+        if (settings.resolution.width > 0)
+            Screen.SetResolution(settings.resolution.width, settings.resolution.height, settings.fullScreen, settings.resolution.refreshRate);
+        ManagerClass.Instance.audioMixer.SetFloat("music_volume", settings.music_volume);
+        ManagerClass.Instance.audioMixer.SetFloat("sfx_volume", settings.sfx_volume);
     }
     void OnGUI()
     {

@@ -1,0 +1,338 @@
+// Stand-in for Unity's physics, plain: colliders are axis-aligned boxes, rigid bodies move by velocity and gravity and stop against boxes, trigger and collision messages, raycasts.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
+    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity, centerOfMass;
+        public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
+        public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
+        public RigidbodyConstraints constraints;
+        public CollisionDetectionMode collisionDetectionMode;
+        public RigidbodyInterpolation interpolation;
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+
+        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            if (isKinematic) return;
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force / mass; break;
+                case ForceMode.VelocityChange: velocity += force; break;
+            }
+        }
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); }
+        public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
+        {
+            var d = transform.position - explosionPosition;
+            float dist = d.magnitude;
+            if (explosionRadius > 0 && dist > explosionRadius) return;
+            var dir = (d.normalized + Vector3.up * upwardsModifier).normalized;
+            float falloff = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
+            AddForce(dir * explosionForce * falloff, mode);
+        }
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
+        public void MovePosition(Vector3 p) { transform.position = p; }
+        public void MoveRotation(Quaternion q) { transform.rotation = q; }
+        public void ResetInertiaTensor() { }
+        public void WakeUp() { }
+        public void Sleep() { velocity = Vector3.zero; }
+    }
+
+    public class Collider : Component
+    {
+        bool m_enabled = true;
+        public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
+        public bool isTrigger;
+        public PhysicMaterial material, sharedMaterial;
+        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        public Bounds bounds { get { var (min, max) = Box(); return new Bounds((min + max) / 2, max - min); } }
+        internal virtual Vector3 LocalSize { get { return Vector3.one; } }
+        internal virtual Vector3 LocalCenter { get { return Vector3.zero; } }
+        internal (Vector3 min, Vector3 max) Box()
+        {
+            var c = transform.TransformPoint(LocalCenter);
+            var s = transform.lossyScale;
+            var e = Vector3.Scale(LocalSize, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))) / 2;
+            return (c - e, c + e);
+        }
+        public Vector3 ClosestPoint(Vector3 p) { var (min, max) = Box(); return Vector3.Max(min, Vector3.Min(max, p)); }
+        internal override void OnRemoved() { Physics.Forget(this); }
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        internal override Vector3 LocalSize { get { return size; } }
+        internal override Vector3 LocalCenter { get { return center; } }
+    }
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        internal override Vector3 LocalSize { get { return Vector3.one * radius * 2; } }
+        internal override Vector3 LocalCenter { get { return center; } }
+    }
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f, height = 2;
+        public int direction = 1;
+        internal override Vector3 LocalSize { get { var v = Vector3.one * radius * 2; v[direction] = Math.Max(height, radius * 2); return v; } }
+        internal override Vector3 LocalCenter { get { return center; } }
+    }
+    public class MeshCollider : Collider { public bool convex; }
+    public class PhysicMaterial : Object { }
+
+    public struct Bounds
+    {
+        public Vector3 center, size;
+        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+        public Vector3 extents { get { return size / 2; } }
+        public Vector3 min { get { return center - extents; } }
+        public Vector3 max { get { return center + extents; } }
+    }
+
+    public struct ContactPoint
+    {
+        public Vector3 point, normal;
+        public Collider thisCollider, otherCollider;
+    }
+
+    public class Collision
+    {
+        public Collider collider;
+        public Rigidbody rigidbody;
+        public Vector3 impulse, relativeVelocity;
+        public ContactPoint[] contacts;
+        public GameObject gameObject { get { return collider.gameObject; } }
+        public Transform transform { get { return collider.transform; } }
+        public ContactPoint GetContact(int i) { return contacts[i]; }
+        public int contactCount { get { return contacts.Length; } }
+    }
+
+    public struct RaycastHit
+    {
+        public Vector3 point, normal;
+        public float distance;
+        public Collider collider;
+        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin, direction;
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float d) { return origin + direction * d; }
+    }
+
+    public class Joint : Component { public Rigidbody connectedBody; public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity; public bool enableCollision; }
+    public class FixedJoint : Joint { }
+    public class HingeJoint : Joint { }
+    public class CharacterJoint : Joint { public bool enableProjection; }
+    public class SpringJoint : Joint { }
+    public class ConstantForce : Behaviour { public Vector3 force, relativeForce, torque; }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        const float skin = 1e-4f;
+        static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
+        static HashSet<(Collider, Collider)> contactPairs = new HashSet<(Collider, Collider)>();
+
+        internal static void Reset() { triggerPairs.Clear(); contactPairs.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+        internal static void Forget(Collider c)
+        {
+            triggerPairs.RemoveWhere(p => p.Item1 == (object)c || p.Item2 == (object)c);
+            contactPairs.RemoveWhere(p => p.Item1 == (object)c || p.Item2 == (object)c);
+        }
+
+        static List<Collider> Live()
+        {
+            return Engine.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
+        }
+
+        static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b, float margin = 0)
+        {
+            return a.min.x < b.max.x + margin && a.max.x > b.min.x - margin && a.min.y < b.max.y + margin && a.max.y > b.min.y - margin && a.min.z < b.max.z + margin && a.max.z > b.min.z - margin;
+        }
+
+        internal static void Simulate(float dt)
+        {
+            var colliders = Live();
+            var newContacts = new HashSet<(Collider, Collider)>();
+            var events = new List<(Collider self, Collider other, Rigidbody otherBody, Vector3 impulse, Vector3 rel, Vector3 point, Vector3 normal)>();
+            var bodies = Engine.LiveObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null && !r.isKinematic).ToList();
+            foreach (var rb in bodies)
+            {
+                if (rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
+                if (rb.useGravity) rb.velocity += gravity * dt;
+                if (rb.drag > 0) rb.velocity *= Math.Max(0, 1 - rb.drag * dt);
+                var v = rb.velocity;
+                var c = rb.constraints;
+                if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+                if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+                if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+                var own = colliders.Where(x => !x.isTrigger && x.attachedRigidbody == rb).ToList();
+                var others = colliders.Where(x => !x.isTrigger && x.attachedRigidbody != rb).ToList();
+                for (int axis = 0; axis < 3; axis++)
+                {
+                    float d = v[axis] * dt;
+                    if (d == 0) continue;
+                    Collider hitOwn = null, hitOther = null;
+                    if (rb.detectCollisions)
+                        foreach (var mine in own)
+                        {
+                            var a = mine.Box();
+                            var swept = a;
+                            if (d > 0) swept.max[axis] += d; else swept.min[axis] += d;
+                            foreach (var o in others)
+                            {
+                                var b = o.Box();
+                                if (Overlap(a, b) || !Overlap(swept, b)) continue;
+                                float allowed = d > 0 ? b.min[axis] - a.max[axis] - skin : b.max[axis] - a.min[axis] + skin;
+                                if (Math.Abs(allowed) < Math.Abs(d) || Math.Sign(allowed) != Math.Sign(d)) { d = Math.Sign(allowed) != Math.Sign(d) ? 0 : allowed; hitOwn = mine; hitOther = o; }
+                            }
+                        }
+                    var p = rb.transform.position; p[axis] += d; rb.transform.position = p;
+                    if (hitOther != null)
+                    {
+                        var otherBody = hitOther.attachedRigidbody;
+                        var rel = rb.velocity - (otherBody != null ? otherBody.velocity : Vector3.zero);
+                        var n = Vector3.zero; n[axis] = -Math.Sign(v[axis]);
+                        var lost = Vector3.zero; lost[axis] = rb.velocity[axis];
+                        var impulse = lost * rb.mass;
+                        var vel = rb.velocity; vel[axis] = 0; rb.velocity = vel;
+                        var key = (hitOwn, hitOther);
+                        newContacts.Add(key);
+                        if (!contactPairs.Contains(key) && !contactPairs.Contains((hitOther, hitOwn)))
+                        {
+                            var point = hitOwn.ClosestPoint(hitOther.ClosestPoint(rb.transform.position));
+                            events.Add((hitOwn, hitOther, otherBody, impulse, rel, point, n));
+                            events.Add((hitOther, hitOwn, rb, impulse, -rel, point, -n));
+                        }
+                    }
+                }
+            }
+            // contacts that still touch (resting) stay, others end
+            foreach (var pair in contactPairs)
+                if (!newContacts.Contains(pair) && pair.Item1 && pair.Item2 && pair.Item1.enabled && pair.Item2.enabled && Overlap(pair.Item1.Box(), pair.Item2.Box(), 0.01f))
+                    newContacts.Add(pair);
+            contactPairs = newContacts;
+            foreach (var e in events)
+            {
+                var col = new Collision { collider = e.other, rigidbody = e.otherBody, impulse = e.impulse, relativeVelocity = e.rel, contacts = new[] { new ContactPoint { point = e.point, normal = e.normal, thisCollider = e.self, otherCollider = e.other } } };
+                Deliver(e.self, "OnCollisionEnter", col);
+            }
+            Triggers(Live());
+        }
+
+        static void Deliver(Collider self, string message, object arg)
+        {
+            if (!self || !self.gameObject.activeInHierarchy) return;
+            var targets = new List<GameObject> { self.gameObject };
+            var body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
+            foreach (var g in targets)
+                foreach (var mb in g.components.OfType<MonoBehaviour>().ToList())
+                    if (!mb.destroyed && mb.awoken) Messages.Send(mb, message, arg);
+        }
+
+        static void Triggers(List<Collider> colliders)
+        {
+            var now = new HashSet<(Collider, Collider)>();
+            var boxes = colliders.ToDictionary(c => c, c => c.Box());
+            var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
+            foreach (var t in colliders.Where(c => c.isTrigger))
+                foreach (var o in colliders)
+                {
+                    if (o == t || (o.isTrigger && now.Contains((o, t)))) continue;
+                    var bt = bodies[t]; var bo = bodies[o];
+                    if (bt == null && bo == null) continue;
+                    if (bt != null && bt == bo) continue;
+                    if (Overlap(boxes[t], boxes[o])) now.Add((t, o));
+                }
+            var previous = triggerPairs;
+            triggerPairs = now;
+            foreach (var pair in now)
+            {
+                bool was = previous.Contains(pair);
+                var msg = was ? "OnTriggerStay" : "OnTriggerEnter";
+                Deliver(pair.Item1, msg, pair.Item2);
+                Deliver(pair.Item2, msg, pair.Item1);
+            }
+            foreach (var pair in previous)
+                if (!now.Contains(pair) && pair.Item1 && pair.Item2)
+                {
+                    Deliver(pair.Item1, "OnTriggerExit", pair.Item2);
+                    Deliver(pair.Item2, "OnTriggerExit", pair.Item1);
+                }
+        }
+
+        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, out _, float.PositiveInfinity); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(origin, direction, out _, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Raycast(origin, direction, out _, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(origin, direction, out hitInfo, maxDistance); }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = new RaycastHit();
+            var dir = direction.normalized;
+            if (dir == Vector3.zero) return false;
+            float best = maxDistance;
+            bool found = false;
+            foreach (var c in Live())
+            {
+                var (min, max) = c.Box();
+                if (Inside(origin, min, max)) continue;
+                float tmin = 0, tmax = float.PositiveInfinity; int hitAxis = -1;
+                bool miss = false;
+                for (int a = 0; a < 3 && !miss; a++)
+                {
+                    if (Math.Abs(dir[a]) < 1e-9f) { if (origin[a] < min[a] || origin[a] > max[a]) miss = true; continue; }
+                    float t1 = (min[a] - origin[a]) / dir[a], t2 = (max[a] - origin[a]) / dir[a];
+                    if (t1 > t2) { var s = t1; t1 = t2; t2 = s; }
+                    if (t1 > tmin) { tmin = t1; hitAxis = a; }
+                    tmax = Math.Min(tmax, t2);
+                    if (tmin > tmax) miss = true;
+                }
+                if (miss || hitAxis < 0 || tmin > best) continue;
+                best = tmin; found = true;
+                var n = Vector3.zero; n[hitAxis] = -Math.Sign(dir[hitAxis]);
+                hitInfo = new RaycastHit { collider = c, distance = tmin, point = origin + dir * tmin, normal = n };
+            }
+            return found;
+        }
+        static bool Inside(Vector3 p, Vector3 min, Vector3 max) { return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z; }
+
+        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out _); }
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Raycast(start, end - start, out hitInfo, (end - start).magnitude); }
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            var box = (position - Vector3.one * radius, position + Vector3.one * radius);
+            return Live().Where(c => Overlap(c.Box(), box)).ToArray();
+        }
+    }
+}
