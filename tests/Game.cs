@@ -33,6 +33,17 @@ public abstract class Game : IDisposable
 
     protected static void Run(float seconds) { Engine.Run(seconds); }
 
+    // Steps frames until the condition holds (at most the given seconds); true when it did.
+    protected static bool RunUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds; t += Engine.frameTime)
+        {
+            if (condition()) return true;
+            Engine.Step();
+        }
+        return condition();
+    }
+
     // A button held for one frame and released, as a key tapped.
     protected static void Press(string button)
     {

@@ -48,8 +48,11 @@ public class ThirdPersonCharacter : MonoBehaviour
         CheckGroundStatus();
         m_TurnAmount = Mathf.Atan2(move.x, move.z);
         m_ForwardAmount = move.z;
+        m_Animator.SetFloat("Forward", m_ForwardAmount);
+        m_Animator.SetFloat("Turn", m_TurnAmount);
+        m_Animator.SetBool("OnGround", m_IsGrounded);
 
-        // no control while the ragdoll has the body
+        // no control while the ragdoll has the body or the character hangs on
         if (!m_Animator.enabled || m_Rigidbody.isKinematic)
             return;
 
@@ -65,10 +68,6 @@ public class ThirdPersonCharacter : MonoBehaviour
             m_Animator.Play("jump");
         }
         m_Rigidbody.velocity = v;
-
-        m_Animator.SetFloat("Forward", m_ForwardAmount);
-        m_Animator.SetFloat("Turn", m_TurnAmount);
-        m_Animator.SetBool("OnGround", m_IsGrounded);
         if (!m_IsGrounded)
             m_Animator.SetFloat("Jump", m_Rigidbody.velocity.y);
     }
