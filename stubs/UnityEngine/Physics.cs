@@ -275,6 +275,12 @@ namespace UnityEngine
                 }
             var previous = triggerPairs;
             triggerPairs = now;
+            foreach (var pair in previous)
+                if (!now.Contains(pair) && pair.Item1 && pair.Item2)
+                {
+                    Deliver(pair.Item1, "OnTriggerExit", pair.Item2);
+                    Deliver(pair.Item2, "OnTriggerExit", pair.Item1);
+                }
             foreach (var pair in now)
             {
                 bool was = previous.Contains(pair);
@@ -282,12 +288,6 @@ namespace UnityEngine
                 Deliver(pair.Item1, msg, pair.Item2);
                 Deliver(pair.Item2, msg, pair.Item1);
             }
-            foreach (var pair in previous)
-                if (!now.Contains(pair) && pair.Item1 && pair.Item2)
-                {
-                    Deliver(pair.Item1, "OnTriggerExit", pair.Item2);
-                    Deliver(pair.Item2, "OnTriggerExit", pair.Item1);
-                }
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, out _, float.PositiveInfinity); }
