@@ -323,6 +323,7 @@ public static class Scenes
 
         map = root.AddComponent<Map>();
         map.saveMap = true;
+        map.onPlayCam = false; // no play cameras on this map
         map.instance_player = BuildPlayer(root.transform, Vector3.zero);
         map.instance_girlNpc = BuildGirl(root.transform, new Vector3(0, 2, -3));
         var aircraft = Box("aircraft", root.transform, new Vector3(0, 0.5f, 5), new Vector3(2, 0.5f, 3));
@@ -450,6 +451,7 @@ public static class Scenes
         girl.head = Child("head", go.transform, new Vector3(0, 0.4f, 0));
         girl.hand = Child("hand", go.transform, new Vector3(0, -0.5f, 0)).transform;
         girl.view = Child("view", go.transform).transform;
+        girl.view.localRotation = Quaternion.Euler(0, 90, 0); // she looks along view.right
         girl.lookAtTr = girl.view;
         girl.onNecklace = Child("onNecklace", go.transform);
         girl.offNecklace = Child("offNecklace", go.transform);

@@ -196,6 +196,23 @@ namespace UnityEngine
                 if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
                 var own = colliders.Where(x => !x.isTrigger && x.attachedRigidbody == rb).ToList();
                 var others = colliders.Where(x => !x.isTrigger && x.attachedRigidbody != rb).ToList();
+                // a body inside a static box is pushed out the shortest way
+                foreach (var mine in own)
+                    foreach (var o in others.Where(x => x.attachedRigidbody == null))
+                    {
+                        var a = mine.Box(); var b = o.Box();
+                        if (!Overlap(a, b)) continue;
+                        int axis = 0; float push = float.MaxValue;
+                        for (int i = 0; i < 3; i++)
+                        {
+                            float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+                            if (up < Math.Abs(push)) { push = up; axis = i; }
+                            if (down < Math.Abs(push)) { push = -down; axis = i; }
+                        }
+                        var p = rb.transform.position; p[axis] += push; rb.transform.position = p;
+                        var vel = rb.velocity; if (Math.Sign(vel[axis]) == -Math.Sign(push)) vel[axis] = 0; rb.velocity = vel;
+                        v = rb.velocity;
+                    }
                 for (int axis = 0; axis < 3; axis++)
                 {
                     float d = v[axis] * dt;
