@@ -177,6 +177,8 @@ public static class Scenes
         ui.frontSight = Child("frontSight", t);
         ui.hp_bar_monster = Prefab("hp_bar_monster");
         ui.hp_bar_monster.AddComponent<Slider>();
+        Label("name", ui.hp_bar_monster.transform);
+        Label("damage", ui.hp_bar_monster.transform);
         ui.revival_bar_monster = Prefab("revival_bar_monster");
         ui.revival_bar_monster.AddComponent<Slider>();
         ui.DamageText = Prefab("DamageText");
@@ -401,6 +403,7 @@ public static class Scenes
         sling.camTr = Child("gunCamTr", go.transform, new Vector3(0.5f, 1.8f, 1.5f)).transform;
         sling.dropItem = ItemDrop("stone");
         sling.bullet = BulletPrefab();
+        sling.bullet.dropItem = sling.dropItem;
         player.current_subWeapon_item = sling;
         player.slingShot = sling;
 

@@ -7,11 +7,6 @@ public class CompanionTests : Game
 {
     public CompanionTests() { StartNewGame(); Run(0.5f); }
 
-    static GameObject Place(string name, Vector3 position, Vector3 size, bool trigger = true)
-    {
-        return Scenes.Box(name, null, position, size, trigger);
-    }
-
     [Fact]
     public void GirlFliesToHerTargetFasterAndFasterThenIdlesAtHerPost()
     {
@@ -63,7 +58,7 @@ public class CompanionTests : Game
     {
         Girl.transform.position = new Vector3(0, 1, -10);
         Girl.MovePosition = Girl.save_pos = Girl.transform.position;
-        Place("wall", new Vector3(0, 1, -5), new Vector3(4, 4, 1), false);
+        Places.Box("wall", new Vector3(0, 1, -5), new Vector3(4, 4, 1), false);
         Run(0.2f);
         Press("Fire3");
         Run(2);
@@ -90,7 +85,7 @@ public class CompanionTests : Game
     [Fact]
     public void HeldWhileFallingSheCarriesThePlayerUntilFire3IsReleased()
     {
-        Place("tower", new Vector3(0, 5, 0), new Vector3(4, 10, 4), false);
+        Places.Box("tower", new Vector3(0, 5, 0), new Vector3(4, 10, 4), false);
         ThePlayer.transform.position = new Vector3(0, 10, 0);
         Girl.transform.position = new Vector3(0, 12, -2);
         Girl.MovePosition = Girl.transform.position;
@@ -119,7 +114,7 @@ public class CompanionTests : Game
     [Fact]
     public void GlideEndsWhenHerFlyPointsRunOut()
     {
-        Place("tower", new Vector3(0, 10, 0), new Vector3(4, 20, 4), false);
+        Places.Box("tower", new Vector3(0, 10, 0), new Vector3(4, 20, 4), false);
         ThePlayer.transform.position = new Vector3(0, 20, 0);
         Girl.transform.position = new Vector3(0, 22, -2);
         Girl.MovePosition = Girl.transform.position;
@@ -241,7 +236,7 @@ public class CompanionTests : Game
     [Fact]
     public void SpotsStarsAndLightPointsFillHer()
     {
-        var spot = Place("spot", new Vector3(0, 2, -3), new Vector3(2, 2, 2)).AddComponent<Spot>();
+        var spot = Places.Box("spot", new Vector3(0, 2, -3), new Vector3(2, 2, 2)).AddComponent<Spot>();
         spot.spotStyle = Spot.SpotStyle.mp_point;
         spot.chargeMp = 30;
         spot.effect = Scenes.Effect("spotEffect");
@@ -253,11 +248,11 @@ public class CompanionTests : Game
         Run(0.5f);
         Assert.InRange(Girl.current_mp, 48, 50); // once
 
-        var light = Place("lightPoint", new Vector3(0, 2, -3), new Vector3(2, 2, 2)).AddComponent<LightPoint>();
+        var light = Places.Box("lightPoint", new Vector3(0, 2, -3), new Vector3(2, 2, 2)).AddComponent<LightPoint>();
         Run(0.1f);
         Assert.Equal(Girl.max_mp, Girl.current_mp, 0);
 
-        var star = Place("star", new Vector3(0, 1, 2), new Vector3(1, 1, 1)).AddComponent<Star>();
+        var star = Places.Box("star", new Vector3(0, 1, 2), new Vector3(1, 1, 1)).AddComponent<Star>();
         star.on = true;
         star.onEffect = Scenes.Effect("onEffect");
         star.CollisionEffect = Scenes.Effect("CollisionEffect");

@@ -6,11 +6,6 @@ public class WorldTests : Game
 {
     public WorldTests() { StartNewGame(); Run(0.5f); }
 
-    static GameObject Place(string name, Vector3 position, Vector3 size, bool trigger = true)
-    {
-        return Scenes.Box(name, null, position, size, trigger);
-    }
-
     [Fact]
     public void ADroppedBodyLandsAndStaysOnTheGround()
     {
@@ -27,7 +22,7 @@ public class WorldTests : Game
     [Fact]
     public void LadderClimbsUpToTheTopAndStandsUp()
     {
-        var ladder = Place("ladder", new Vector3(0, 3, 3), new Vector3(1, 6, 1)).AddComponent<Ladder>();
+        var ladder = Places.Box("ladder", new Vector3(0, 3, 3), new Vector3(1, 6, 1)).AddComponent<Ladder>();
         ladder.downTr = Scenes.Child("down", ladder.transform, new Vector3(0, -3, -0.6f)).transform;
         ladder.upTr = Scenes.Child("up", ladder.transform, new Vector3(0, 3.2f, 1)).transform;
         ladder.upTr2 = Scenes.Child("up2", ladder.transform, new Vector3(0, 2, -0.6f)).transform;
@@ -47,7 +42,7 @@ public class WorldTests : Game
     [Fact]
     public void LadderGoesDownToTheBottomAndJumpLetsGo()
     {
-        var ladder = Place("ladder", new Vector3(0, 3, 3), new Vector3(1, 6, 1)).AddComponent<Ladder>();
+        var ladder = Places.Box("ladder", new Vector3(0, 3, 3), new Vector3(1, 6, 1)).AddComponent<Ladder>();
         ladder.downTr = Scenes.Child("down", ladder.transform, new Vector3(0, -2.5f, -0.6f)).transform;
         ladder.upTr = Scenes.Child("up", ladder.transform, new Vector3(0, 3.2f, 1)).transform;
         ladder.upTr2 = Scenes.Child("up2", ladder.transform, new Vector3(0, 2, -0.6f)).transform;
@@ -70,8 +65,8 @@ public class WorldTests : Game
     [Fact]
     public void ClimbingWallHoldsMovesUpAndLetsGo()
     {
-        var wall = Place("wall", new Vector3(0, 1, 3), new Vector3(1, 2, 1)).AddComponent<ClimbingWall>();
-        var top = Place("wall top", new Vector3(0, 4, 3), new Vector3(1, 2, 1)).AddComponent<ClimbingWall>();
+        var wall = Places.Box("wall", new Vector3(0, 1, 3), new Vector3(1, 2, 1)).AddComponent<ClimbingWall>();
+        var top = Places.Box("wall top", new Vector3(0, 4, 3), new Vector3(1, 2, 1)).AddComponent<ClimbingWall>();
         var ledge = Scenes.Child("ledge", null, new Vector3(0, 6, 4));
         wall.Up_object = top.gameObject;
         wall.rotTarget = Scenes.Child("rot", null, new Vector3(0, 1, 1));
@@ -91,7 +86,7 @@ public class WorldTests : Game
     [Fact]
     public void ClimbingWallFire2LetsGo()
     {
-        var wall = Place("wall", new Vector3(0, 1, 3), new Vector3(1, 2, 1)).AddComponent<ClimbingWall>();
+        var wall = Places.Box("wall", new Vector3(0, 1, 3), new Vector3(1, 2, 1)).AddComponent<ClimbingWall>();
         wall.rotTarget = Scenes.Child("rot", null, new Vector3(0, 1, 1));
         Input.SetAxis("Vertical", 1);
         Assert.True(RunUntil(() => ThePlayer.GetComponent<Rigidbody>().isKinematic, 3));
@@ -106,7 +101,7 @@ public class WorldTests : Game
     [Fact]
     public void WarpMovesThePlayerAndAHeldGirl()
     {
-        var warp = Place("warp", new Vector3(0, 1, 2.5f), new Vector3(1, 2, 1)).AddComponent<Warp>();
+        var warp = Places.Box("warp", new Vector3(0, 1, 2.5f), new Vector3(1, 2, 1)).AddComponent<Warp>();
         warp.move_pos = Scenes.Child("target", null, new Vector3(20, 0, 20)).transform;
         Girl.isHold = true;
         Input.SetAxis("Vertical", 1);
@@ -119,7 +114,7 @@ public class WorldTests : Game
     [Fact]
     public void WarpLeavesAGirlThatIsNotHeld()
     {
-        var warp = Place("warp", new Vector3(0, 1, 2.5f), new Vector3(1, 2, 1)).AddComponent<Warp>();
+        var warp = Places.Box("warp", new Vector3(0, 1, 2.5f), new Vector3(1, 2, 1)).AddComponent<Warp>();
         warp.move_pos = Scenes.Child("target", null, new Vector3(20, 0, 20)).transform;
         Input.SetAxis("Vertical", 1);
         Assert.True(RunUntil(() => ThePlayer.transform.position.x > 10, 3));
@@ -129,7 +124,7 @@ public class WorldTests : Game
     [Fact]
     public void TimePortalMovesThePlayerWithAFadeAndSound()
     {
-        var portal = Place("portal", new Vector3(0, 1, 2.5f), new Vector3(1, 2, 1)).AddComponent<TimePortal>();
+        var portal = Places.Box("portal", new Vector3(0, 1, 2.5f), new Vector3(1, 2, 1)).AddComponent<TimePortal>();
         portal.newTr = Scenes.Child("target", null, new Vector3(-20, 0, 10)).transform;
         Input.SetAxis("Vertical", 1);
         Assert.True(RunUntil(() => ThePlayer.transform.position.x < -10, 3));
@@ -142,9 +137,9 @@ public class WorldTests : Game
     public void PlatformsMoveBetweenTheirPointsCarryARiderAndReset()
     {
         var platform = Scenes.Child("platform", null, new Vector3(0, 0, 0));
-        var floor = Place("floor", new Vector3(0, 0, 0), new Vector3(3, 0.2f, 3), false);
+        var floor = Places.Box("floor", new Vector3(0, 0, 0), new Vector3(3, 0.2f, 3), false);
         floor.transform.SetParent(platform.transform, true);
-        var hold = Place("hold", new Vector3(0, 1, 0), new Vector3(2, 2, 2)).AddComponent<HoldCharacter>();
+        var hold = Places.Box("hold", new Vector3(0, 1, 0), new Vector3(2, 2, 2)).AddComponent<HoldCharacter>();
         hold.transform.SetParent(platform.transform, true);
         var mover = Scenes.Child("mover", null).AddComponent<MovingPlatforms>();
         mover.movingPlatform = platform.transform;

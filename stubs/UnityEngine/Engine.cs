@@ -45,6 +45,7 @@ namespace UnityEngine
             fixedAccumulator = 0; pendingScene = null; frameTime = 0.02f;
             Time.Reset(); Input.Reset(); Physics.Reset(); SceneManager.Reset(); Application.Reset(); Screen.Reset();
             Cursor.visible = true;
+            Random.InitState(1);
             Camera.ResetAll();
         }
 

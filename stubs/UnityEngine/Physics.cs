@@ -181,8 +181,7 @@ namespace UnityEngine
         internal static void Simulate(float dt)
         {
             var colliders = Live();
-            var newContacts = new HashSet<(Collider, Collider)>();
-            var events = new List<(Collider self, Collider other, Rigidbody otherBody, Vector3 impulse, Vector3 rel, Vector3 point, Vector3 normal)>();
+            var impulses = new Dictionary<(Collider, Collider), (Vector3, Vector3)>();
             var bodies = Engine.LiveObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null && !r.isKinematic).ToList();
             foreach (var rb in bodies)
             {
@@ -236,30 +235,40 @@ namespace UnityEngine
                     if (hitOther != null)
                     {
                         var otherBody = hitOther.attachedRigidbody;
-                        var rel = rb.velocity - (otherBody != null ? otherBody.velocity : Vector3.zero);
-                        var n = Vector3.zero; n[axis] = -Math.Sign(v[axis]);
                         var lost = Vector3.zero; lost[axis] = rb.velocity[axis];
-                        var impulse = lost * rb.mass;
+                        impulses[(hitOwn, hitOther)] = (lost * rb.mass, rb.velocity - (otherBody != null ? otherBody.velocity : Vector3.zero));
                         var vel = rb.velocity; vel[axis] = 0; rb.velocity = vel;
-                        var key = (hitOwn, hitOther);
-                        newContacts.Add(key);
-                        if (!contactPairs.Contains(key) && !contactPairs.Contains((hitOther, hitOwn)))
-                        {
-                            var point = hitOwn.ClosestPoint(hitOther.ClosestPoint(rb.transform.position));
-                            events.Add((hitOwn, hitOther, otherBody, impulse, rel, point, n));
-                            events.Add((hitOther, hitOwn, rb, impulse, -rel, point, -n));
-                        }
                     }
                 }
             }
-            // contacts that still touch (resting) stay, others end
-            foreach (var pair in contactPairs)
-                if (!newContacts.Contains(pair) && pair.Item1 && pair.Item2 && pair.Item1.enabled && pair.Item2.enabled && Overlap(pair.Item1.Box(), pair.Item2.Box(), 0.01f))
-                    newContacts.Add(pair);
+            // contacts: non-trigger boxes that touch, where one side is a moving body; OnCollisionEnter when a contact begins
+            var solid = Live().Where(c => !c.isTrigger).ToList();
+            var bodyOf = solid.ToDictionary(c => c, c => c.attachedRigidbody);
+            var newContacts = new HashSet<(Collider, Collider)>();
+            var events = new List<(Collider self, Collider other, Rigidbody otherBody, Vector3 impulse, Vector3 rel)>();
+            for (int i = 0; i < solid.Count; i++)
+                for (int j = i + 1; j < solid.Count; j++)
+                {
+                    Collider a = solid[i], b = solid[j];
+                    Rigidbody ra = bodyOf[a], rb2 = bodyOf[b];
+                    if ((ra == null || ra.isKinematic) && (rb2 == null || rb2.isKinematic)) continue;
+                    if (ra != null && ra == rb2) continue;
+                    if (!Overlap(a.Box(), b.Box(), 0.01f)) continue;
+                    var key = (a, b);
+                    newContacts.Add(key);
+                    if (contactPairs.Contains(key)) continue;
+                    if (!impulses.TryGetValue((a, b), out var hit) && impulses.TryGetValue((b, a), out hit)) { }
+                    if (hit.Item2 == Vector3.zero) hit.Item2 = (ra != null ? ra.velocity : Vector3.zero) - (rb2 != null ? rb2.velocity : Vector3.zero);
+                    events.Add((a, b, rb2, hit.Item1, hit.Item2));
+                    events.Add((b, a, ra, hit.Item1, -hit.Item2));
+                }
             contactPairs = newContacts;
             foreach (var e in events)
             {
-                var col = new Collision { collider = e.other, rigidbody = e.otherBody, impulse = e.impulse, relativeVelocity = e.rel, contacts = new[] { new ContactPoint { point = e.point, normal = e.normal, thisCollider = e.self, otherCollider = e.other } } };
+                if (!e.self || !e.other) continue;
+                var point = e.self.ClosestPoint(e.other.ClosestPoint(e.self.transform.position));
+                var n = (e.self.bounds.center - e.other.ClosestPoint(e.self.bounds.center)).normalized;
+                var col = new Collision { collider = e.other, rigidbody = e.otherBody, impulse = e.impulse, relativeVelocity = e.rel, contacts = new[] { new ContactPoint { point = point, normal = n, thisCollider = e.self, otherCollider = e.other } } };
                 Deliver(e.self, "OnCollisionEnter", col);
             }
             Triggers(Live());

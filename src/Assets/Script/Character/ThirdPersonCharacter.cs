@@ -18,7 +18,7 @@ public class ThirdPersonCharacter : MonoBehaviour
     public GameObject head;
 
     public bool m_IsGrounded;
-    public Landing m_collision; // what the character last landed on
+    public Landing m_collision; // what the character landed on, null while in the air
 
     Rigidbody m_Rigidbody;
     Animator m_Animator;
@@ -77,6 +77,8 @@ public class ThirdPersonCharacter : MonoBehaviour
         RaycastHit hitInfo;
         m_IsGrounded = m_Rigidbody.velocity.y < 0.1f
             && Physics.Raycast(transform.position + (Vector3.up * 0.1f), Vector3.down, out hitInfo, m_GroundCheckDistance + 0.1f);
+        if (!m_IsGrounded)
+            m_collision = null;
     }
 
     void FixedUpdate()
