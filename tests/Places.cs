@@ -14,6 +14,8 @@ public static class Places
         go.AddComponent<SphereCollider>().isTrigger = true;
         var explosion = go.AddComponent<Explosion>();
         explosion.particleSystem = go.AddComponent<ParticleSystem>();
+        var main = explosion.particleSystem.main;
+        main.duration = 1;
         return explosion;
     }
 

@@ -94,6 +94,6 @@ public class SmoothFollow : MonoBehaviour
 
         acceleration = Vector3.Distance(before, transform.position) < 0.001f ? 0 : Vector3.Distance(before, transform.position) / Time.deltaTime;
         if (target)
-            transform.LookAt(target.position + (target == Player ? Vector3.up * height * 0.5f : Vector3.zero));
+            transform.LookAt(target.position + (target == Player ? Vector3.up * height : Vector3.zero));
     }
 }
