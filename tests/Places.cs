@@ -61,3 +61,39 @@ public static class Places
         return monster;
     }
 }
+
+public static class Robots
+{
+    public static FlyRoute Route(Vector3 position, float flyTime = 1)
+    {
+        var route = Scenes.Child("route", null, position).AddComponent<FlyRoute>();
+        route.fly_time = flyTime;
+        route.turn_speed = 1;
+        return route;
+    }
+
+    // A capture light whose origin looks out of the robot's back, where the robot's Turn points it.
+    public static CaptureLight Light(GameObject robot)
+    {
+        var go = Scenes.Box("captureLight", robot.transform, new Vector3(0, 0, -6), new Vector3(6, 6, 12), true);
+        var light = go.AddComponent<CaptureLight>();
+        light.lightOrigin = Scenes.Child("lightOrigin", robot.transform, new Vector3(0, 0, -0.6f)).transform;
+        light.lightOrigin.localRotation = Quaternion.Euler(0, 180, 0);
+        light.holdPoint = Scenes.Child("holdPoint", robot.transform, new Vector3(0, -1, -3)).transform;
+        go.SetActive(false);
+        return light;
+    }
+
+    // A flying robot at the position, facing away from the target (its light looks at it).
+    public static T Robot<T>(Vector3 position, Vector3 target) where T : MonoBehaviour
+    {
+        var go = Scenes.Asleep(typeof(T).Name);
+        go.transform.position = position;
+        go.transform.rotation = Quaternion.LookRotation(position - target);
+        var body = go.AddComponent<Rigidbody>();
+        body.isKinematic = true;
+        body.useGravity = false;
+        go.AddComponent<BoxCollider>();
+        return go.AddComponent<T>();
+    }
+}
