@@ -79,7 +79,7 @@ public static class Robots
         var light = go.AddComponent<CaptureLight>();
         light.lightOrigin = Scenes.Child("lightOrigin", robot.transform, new Vector3(0, 0, -0.6f)).transform;
         light.lightOrigin.localRotation = Quaternion.Euler(0, 180, 0);
-        light.holdPoint = Scenes.Child("holdPoint", robot.transform, new Vector3(0, -1, -3)).transform;
+        light.holdPoint = Scenes.Child("holdPoint", robot.transform, new Vector3(0, 0, -3)).transform;
         go.SetActive(false);
         return light;
     }
