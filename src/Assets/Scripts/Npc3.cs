@@ -28,6 +28,13 @@ public class Npc3 : MonoBehaviour
             }
         }
     }
+    void OnTriggerStay(Collider other)
+    {
+        if (other.gameObject.tag == "Player")
+        {
+            updateCurrentItem(other);
+        }
+    }
     void updateCurrentItem(Collider other)
     {
         ManagerClass.Instance.playerUi.GetComponent<UI>().action_ui.SetActive(true);
