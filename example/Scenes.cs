@@ -12,6 +12,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     public const string Intro = "Intro", MainMenu = "UserMainMenu", NewGame = "NewGame", Options = "Options", Subtitle = "Subtitle";
+    public const string Shop = "Shop", Hunters = "Hunters", PlayerSelect = "PlayerSelect";
     public const int MapCount = 164; // GameInfo.m_scenes: the maps "Map0" .. "Map163", each built as the one small map
 
     public static ManagerClass manager;
@@ -34,6 +35,9 @@ public static class Scenes
             case NewGame: BuildNewGame(); break;
             case Options: BuildOptions(); break;
             case Subtitle: BuildSubtitle(); break;
+            case Shop: BuildShop(); break;
+            case Hunters: BuildHunters(); break;
+            case PlayerSelect: BuildPlayerSelect(); break;
             default: if (name.StartsWith("Map")) BuildMap(); break;
         }
     }
@@ -191,7 +195,7 @@ public static class Scenes
         ui.DialogueUi = Child("DialogueUi", t);
         ui.dialogue_panel = Panel("dialogue_panel", t).gameObject;
         ui.dialogue_text = Label("dialogue_text", ui.dialogue_panel.transform);
-        ui.ItemUi = Child("ItemUi", t);
+        ui.ItemUi = BuildItemMenus(t);
         ui.loading_ui = Child("loading_ui", t);
         ui.loading_ui2 = Child("loading_ui2", t);
 
@@ -231,6 +235,103 @@ public static class Scenes
         return go;
     }
 
+    // The inventory: item types, the items of a type, one item's details.
+    static GameObject BuildItemMenus(Transform parent)
+    {
+        var go = Child("ItemUi", parent);
+        var types = Child("ItemTypeMenu", go.transform).AddComponent<ItemTypeMenu>();
+        var menu = Child("ItemMenu", go.transform).AddComponent<ItemMenu>();
+        var details = Child("ItemManager", go.transform).AddComponent<ItemManager>();
+        types.menu = menu;
+        foreach (var (label, i) in new[] { ("Weapon", 0), ("Shield", 1), ("SubWeapon", 2), ("Armor", 3) })
+            MenuButton(label, types.transform, () => types.ItemType(i));
+        menu.nameUi = Label("name", menu.transform);
+        menu.textUi = Label("text", menu.transform);
+        menu.selectButton = MenuButton("item", menu.transform, () => { }).gameObject;
+        menu.itemManager = details;
+        details.nameUi = Label("name", details.transform);
+        details.textUi = Label("text", details.transform);
+        details.itemMenu = menu;
+        MenuButton("Drop", details.transform, details.Drop);
+        foreach (var m in new GameObject[] { go, menu.gameObject, details.gameObject }) m.SetActive(false);
+        return go;
+    }
+
+    // A scroll list with its row template (an active scene object outside the list, as the list copies it), rows reporting to actionScript.
+    public static ScrollableList ListView(string name, Transform parent, GameObject actionScript)
+    {
+        var list = Child(name, parent).AddComponent<ScrollableList>();
+        list.gameObject.AddComponent<RectTransform>().sizeDelta = new Vector2(300, 400);
+        var row = Child(name + " row", parent).AddComponent<ItemView>();
+        row.actionScript = actionScript;
+        row.gameObject.AddComponent<Image>();
+        Child("icon", row.transform).AddComponent<Image>();
+        Label("Text", row.transform);
+        row.GetComponent<RectTransform>().sizeDelta = new Vector2(300, 40);
+        list.itemPrefab = row.gameObject;
+        return list;
+    }
+
+    static void BuildShop()
+    {
+        var go = Asleep("Shop");
+        var shop = go.AddComponent<UiShop>();
+        shop.BuyView = Child("BuyView", go.transform);
+        shop.SellView = Child("SellView", go.transform);
+        shop.BuyScrollBarList = ListView("BuyScrollBarList", shop.BuyView.transform, go).gameObject;
+        shop.SellScrollBarList = ListView("SellScrollBarList", shop.SellView.transform, go).gameObject;
+        shop.selectIBuyItemName = Label("selectIBuyItemName", go.transform);
+        shop.selectSellItemName = Label("selectSellItemName", go.transform);
+        shop.CurrentGold = Label("CurrentGold", go.transform);
+        foreach (var (item, price) in new[] { ("potion", 10), ("bomb", 30) })
+        {
+            var goods = Prefab(item).AddComponent<SubItem>();
+            goods.name = item;
+            goods.point = price;
+            shop.BuyitemList.Add(goods);
+        }
+        MenuButton("Sell", go.transform, shop.Sell);
+        MenuButton("Buy", go.transform, shop.Buy);
+        MenuButton("Back", go.transform, shop.Back);
+        go.SetActive(true);
+    }
+
+    static void BuildHunters()
+    {
+        var go = Asleep("Hunters");
+        var hunters = go.AddComponent<UiHunters>();
+        hunters.BuyView = Child("BuyView", go.transform);
+        hunters.MyHuntersView = Child("MyHuntersView", go.transform);
+        hunters.BuyScrollBarList = ListView("BuyScrollBarList", hunters.BuyView.transform, go).gameObject;
+        hunters.MyHumtersScrollBarList = ListView("MyHumtersScrollBarList", hunters.MyHuntersView.transform, go).gameObject;
+        hunters.selectBuyCharacterName = Label("selectBuyCharacterName", go.transform);
+        hunters.selectMyCharacterName = Label("selectMyCharacterName", go.transform);
+        hunters.CurrentGold = Label("CurrentGold", go.transform);
+        foreach (var (hunter, price) in new[] { ("ranger", 100), ("knight", 250) })
+        {
+            var character = BuildPlayer(Prefab(hunter).transform, Vector3.zero);
+            character.name = hunter;
+            character.point = price;
+            hunters.BuyHunterList.Add(character);
+        }
+        MenuButton("Buy", go.transform, hunters.Buy);
+        MenuButton("Cure", go.transform, hunters.Cure);
+        MenuButton("Back", go.transform, hunters.Back);
+        go.SetActive(true);
+    }
+
+    static void BuildPlayerSelect()
+    {
+        var go = Asleep("PlayerSelect");
+        var select = go.AddComponent<UiPlayerSelect>();
+        var second = Child("selected", go.transform).AddComponent<UiPlayerSelect2>();
+        second.ui = select;
+        select.scrollBarList = ListView("scrollBarList", go.transform, go).gameObject;
+        select.scrollBarList2 = ListView("scrollBarList2", go.transform, second.gameObject).gameObject;
+        MenuButton("Back", go.transform, select.Back);
+        go.SetActive(true);
+    }
+
     static GameObject BuildCamp(Transform parent, GameObject camera)
     {
         var go = Child("player_encampmentUi", parent);
@@ -243,6 +344,10 @@ public static class Scenes
         Panel("Image", camp.ItemView.transform);
         Label("Text", camp.ItemView.transform);
         camp.selectCreateItemName = Label("selectCreateItemName", go.transform);
+        camp.MakeView = Child("MakeView", go.transform);
+        camp.MakeScrollBarList = ListView("MakeScrollBarList", camp.MakeView.transform, go).gameObject;
+        camp.UserItemScrollBarList = ListView("UserItemScrollBarList", go.transform, go).gameObject;
+        MenuButton("Make", go.transform, camp.createItem);
         return go;
     }
 
