@@ -81,6 +81,7 @@ namespace UnityEngine
     }
     public class AudioListener : Behaviour { }
 
+    [RequireComponent(typeof(ParticleSystemRenderer))]
     public class ParticleSystem : Component
     {
         public struct MainModule
@@ -171,6 +172,7 @@ namespace UnityEngine
         public Bounds bounds { get { return new Bounds(transform.position, Vector3.one); } }
     }
     public class MeshRenderer : Renderer { }
+    public class ParticleSystemRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
     public class TrailRenderer : Renderer { public float time = 5; public void Clear() { } }
     public class LineRenderer : Renderer { public void SetPosition(int i, Vector3 p) { } }
