@@ -222,9 +222,7 @@ public class MonsterTests : Game
         Object.Destroy(npc.gameObject);
         Hud.action_ui.SetActive(false);
         var npc3 = Places.Monster(new Vector3(0, 0, 1));
-        Object.DestroyImmediate(npc3);
         npc3.gameObject.AddComponent<Npc3>();
-        npc3.gameObject.tag = "Untagged";
         npc3.gameObject.SetActive(true);
         Run(0.1f);
         Assert.True(Hud.action_ui.activeSelf);
