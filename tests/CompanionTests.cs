@@ -190,6 +190,21 @@ public class CompanionTests : Game
     }
 
     [Fact]
+    public void ATimePortalTakesTheAircraftThrough()
+    {
+        var portal = Scenes.Child("portal", null, new Vector3(0, 0, 15)).AddComponent<TimePortal>();
+        portal.newTr = Scenes.Child("target", null, new Vector3(-50, 10, -50)).transform;
+        var flight = StartFlight();
+        var body = CurrentMap.instance_aircraft.GetComponent<Rigidbody>();
+        Assert.True(RunUntil(() => body.isKinematic, 0.1f));
+        Assert.True(Hud.timePortalSound.isPlaying);
+        Run(0.3f);
+        Assert.False(body.isKinematic);
+        Assert.InRange(Vector3.Distance(CurrentMap.instance_aircraft.transform.position, portal.newTr.position), 0, 1);
+        Assert.False(Hud.cam.GetComponent<SmoothFollow>().isCinematic);
+    }
+
+    [Fact]
     public void FlyEventNearTheAircraftLoadsItsNextScene()
     {
         var flyEvent = Scenes.Child("flyEvent", null, new Vector3(0, 0, 12)).AddComponent<FlyEvent>();

@@ -181,6 +181,33 @@ public class HudTests : Game
         Assert.False(Hud.frontSight.activeSelf);
     }
 
+    static PlayCam PlayCamAt(Vector3 at)
+    {
+        var cam = Scenes.Child("playCam", null, at).AddComponent<PlayCam>();
+        cam.camPos = Scenes.Child("camPos", cam.transform, new Vector3(0, 4, -4)).transform;
+        cam.camTarget = cam.transform;
+        return cam;
+    }
+
+    [Fact]
+    public void PlayCamerasTakeTheNearestPointOnceTheCameraHasArrived()
+    {
+        var near = PlayCamAt(new Vector3(0, 0, 2));
+        var far = PlayCamAt(new Vector3(0, 0, 30));
+        CurrentMap.playCamList = new[] { near, far };
+        CurrentMap.onPlayCam = true;
+        Run(0.1f);
+        Assert.InRange(Vector3.Distance(near.camPos.position, Hud.cam.transform.position), 0, 0.01f); // set there at once
+        Assert.True(Cam.Player == near.camPos && Cam.target == near.camTarget);
+        ThePlayer.transform.position = new Vector3(0, 0, 29);
+        Run(0.1f);
+        Assert.True(Cam.Player == far.camPos);
+        Assert.True(Cam.acceleration > 0); // on its way at the play camera's speed
+        Run(5);
+        Assert.Equal(0, Cam.acceleration);
+        Assert.InRange(Vector3.Distance(far.camPos.position, Hud.cam.transform.position), 0, 0.01f);
+    }
+
     [Fact]
     public void EffectsAreCreatedAndRemoveThemselves()
     {
