@@ -82,13 +82,12 @@ public class CompanionTests : Game
         Assert.False(Girl.isHold);
     }
 
-    [Fact]
-    public void HeldWhileFallingSheCarriesThePlayerUntilFire3IsReleased()
+    // Holding her (Fire3), the player walks off a tower: she glides with them.
+    static Skill2 HeldOffATower(float height)
     {
-        Places.Box("tower", new Vector3(0, 5, 0), new Vector3(4, 10, 4), false);
-        ThePlayer.transform.position = new Vector3(0, 10, 0);
-        Girl.transform.position = new Vector3(0, 12, -2);
-        Girl.MovePosition = Girl.transform.position;
+        Places.Box("tower", new Vector3(0, height / 2, 0), new Vector3(4, height, 4), false);
+        ThePlayer.transform.position = new Vector3(0, height, 0);
+        Girl.transform.position = Girl.MovePosition = new Vector3(0, height + 2, -2);
         Run(0.5f);
         Input.SetButton("Fire3", true);
         Run(0.5f);
@@ -98,6 +97,13 @@ public class CompanionTests : Game
         var glide = Hud.SkillUi.GetComponent<SkillMenu>().skill2;
         Assert.True(RunUntil(() => glide.gameObject.activeSelf, 3));
         Input.SetAxis("Vertical", 0);
+        return glide;
+    }
+
+    [Fact]
+    public void HeldWhileFallingSheCarriesThePlayerUntilFire3IsReleased()
+    {
+        var glide = HeldOffATower(10);
         Assert.True(Girl.isFly);
         float y = ThePlayer.transform.position.y;
         Run(1);
@@ -114,18 +120,7 @@ public class CompanionTests : Game
     [Fact]
     public void GlideEndsWhenHerFlyPointsRunOut()
     {
-        Places.Box("tower", new Vector3(0, 10, 0), new Vector3(4, 20, 4), false);
-        ThePlayer.transform.position = new Vector3(0, 20, 0);
-        Girl.transform.position = new Vector3(0, 22, -2);
-        Girl.MovePosition = Girl.transform.position;
-        Run(0.5f);
-        Input.SetButton("Fire3", true);
-        Run(0.5f);
-        ThePlayer.m_Animator.Play("GroundedHold");
-        Input.SetAxis("Vertical", 1);
-        var glide = Hud.SkillUi.GetComponent<SkillMenu>().skill2;
-        Assert.True(RunUntil(() => glide.gameObject.activeSelf, 3));
-        Input.SetAxis("Vertical", 0);
+        var glide = HeldOffATower(20);
         Girl.currentFlypoint = 1;
         Assert.True(RunUntil(() => !glide.gameObject.activeSelf, 2));
         Assert.Equal(0, Girl.currentFlypoint);

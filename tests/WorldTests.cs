@@ -19,16 +19,23 @@ public class WorldTests : Game
         Assert.Equal(0f, aircraft.GetComponent<Rigidbody>().velocity.y);
     }
 
-    [Fact]
-    public void LadderClimbsUpToTheTopAndStandsUp()
+    // A ladder 3 m ahead that the player walks onto.
+    static Ladder OnALadder(float bottom)
     {
         var ladder = Places.Box("ladder", new Vector3(0, 3, 3), new Vector3(1, 6, 1)).AddComponent<Ladder>();
-        ladder.downTr = Scenes.Child("down", ladder.transform, new Vector3(0, -3, -0.6f)).transform;
+        ladder.downTr = Scenes.Child("down", ladder.transform, new Vector3(0, bottom, -0.6f)).transform;
         ladder.upTr = Scenes.Child("up", ladder.transform, new Vector3(0, 3.2f, 1)).transform;
         ladder.upTr2 = Scenes.Child("up2", ladder.transform, new Vector3(0, 2, -0.6f)).transform;
         Input.SetAxis("Vertical", 1);
+        Assert.True(RunUntil(() => ThePlayer.GetComponent<Rigidbody>().isKinematic, 3));
+        return ladder;
+    }
+
+    [Fact]
+    public void LadderClimbsUpToTheTopAndStandsUp()
+    {
+        var ladder = OnALadder(-3);
         var body = ThePlayer.GetComponent<Rigidbody>();
-        Assert.True(RunUntil(() => body.isKinematic, 3));
         Assert.True(ThePlayer.m_Animator.GetBool("climb"));
         Assert.Equal(ladder.downTr.position, ThePlayer.transform.position);
         ThePlayer.m_Animator.Play("Climb");
@@ -42,13 +49,8 @@ public class WorldTests : Game
     [Fact]
     public void LadderGoesDownToTheBottomAndJumpLetsGo()
     {
-        var ladder = Places.Box("ladder", new Vector3(0, 3, 3), new Vector3(1, 6, 1)).AddComponent<Ladder>();
-        ladder.downTr = Scenes.Child("down", ladder.transform, new Vector3(0, -2.5f, -0.6f)).transform;
-        ladder.upTr = Scenes.Child("up", ladder.transform, new Vector3(0, 3.2f, 1)).transform;
-        ladder.upTr2 = Scenes.Child("up2", ladder.transform, new Vector3(0, 2, -0.6f)).transform;
-        Input.SetAxis("Vertical", 1);
+        OnALadder(-2.5f);
         var body = ThePlayer.GetComponent<Rigidbody>();
-        Assert.True(RunUntil(() => body.isKinematic, 3));
         ThePlayer.m_Animator.Play("Climb");
         Run(1);
         Input.SetAxis("Vertical", -1);
