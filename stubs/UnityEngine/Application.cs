@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         public static int targetFrameRate = -1;
         public static string version = "1.0";
-        public static bool isPlaying = true;
         internal static bool quitting;
         public static bool isQuitting { get { return quitting; } }
         // The saved-file folder: the environment variable UNITY_PERSISTENT_DATA_PATH, else a folder under the user's data folder.
@@ -46,32 +45,22 @@ namespace UnityEngine
             return new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1600, height = 900, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         }
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
-        public static void SetResolution(int w, int h, bool full, int refreshRate) { SetResolution(w, h, full); }
+        public static void SetResolution(int w, int h, bool full, int refreshRate) { width = w; height = h; fullScreen = full; }
         internal static void Reset() { width = 1920; height = 1080; fullScreenMode = FullScreenMode.FullScreenWindow; resolutions = Defaults(); }
     }
 
-    public enum CursorLockMode { None, Locked, Confined }
     public static class Cursor
     {
         public static bool visible = true;
-        public static CursorLockMode lockState;
     }
 
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Console.WriteLine(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogException(Exception e) { Engine.ReportException(e, null, "LogException"); }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public enum KeyCode
@@ -88,7 +77,6 @@ namespace UnityEngine
         static readonly HashSet<string> held = new HashSet<string>(), pending = new HashSet<string>();
         static HashSet<string> wasHeld = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), pendingKeys = new HashSet<KeyCode>();
-        public static Vector3 mousePosition;
 
         public static void SetAxis(string name, float value) { axes[name] = value; }
         public static void SetButton(string name, bool pressed) { if (pressed) pending.Add(name); else pending.Remove(name); }
@@ -109,9 +97,6 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) { return down.Contains(name); }
         public static bool GetButtonUp(string name) { return up.Contains(name); }
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetMouseButton(int b) { return false; }
-        public static bool anyKey { get { return keys.Count > 0 || held.Count > 0; } }
     }
 
     // JSON over public and [SerializeField] fields, enums as numbers, nested [Serializable] types, as Unity's JsonUtility.
@@ -131,7 +116,6 @@ namespace UnityEngine
             Read(JsonNode.Parse(json) as JsonObject, obj);
             return obj;
         }
-        public static void FromJsonOverwrite(string json, object obj) { Read(JsonNode.Parse(json) as JsonObject, obj); }
 
         static IEnumerable<FieldInfo> Fields(Type t)
         {
@@ -210,14 +194,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class MultilineAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 }
 
 namespace UnityEngine.SceneManagement
@@ -227,29 +204,22 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return name != null; } }
     }
 
     public static class SceneManager
     {
         static Scene active = new Scene { name = "" };
-        // The build's scene list, for loading by index; set by whoever builds the scenes.
-        public static List<string> buildScenes = new List<string>();
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return active; }
         public static void LoadScene(string sceneName) { Engine.pendingScene = sceneName; }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(buildScenes[sceneBuildIndex]); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return new AsyncOperation(sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return new AsyncOperation(buildScenes[sceneBuildIndex]); }
         internal static void Activate(string name)
         {
-            active = new Scene { name = name, buildIndex = buildScenes.IndexOf(name) };
+            active = new Scene { name = name };
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
             AsyncOperation.Loaded(name);
         }
-        internal static void Reset() { active = new Scene { name = "" }; sceneLoaded = null; buildScenes = new List<string>(); AsyncOperation.pendingOps.Clear(); }
+        internal static void Reset() { active = new Scene { name = "" }; sceneLoaded = null; AsyncOperation.pendingOps.Clear(); }
     }
 }
 
@@ -262,7 +232,6 @@ namespace UnityEngine
         internal readonly string scene;
         public bool allowSceneActivation = true;
         public bool isDone { get; private set; }
-        public float progress { get { return isDone ? 1 : 0.9f; } }
         public int priority;
         internal AsyncOperation(string scene) { this.scene = scene; pendingOps.Add(this); }
         internal static string Next() { return pendingOps.FirstOrDefault(o => o.allowSceneActivation)?.scene; }

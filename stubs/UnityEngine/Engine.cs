@@ -23,7 +23,7 @@ namespace UnityEngine
         // How long one frame lasts; fixedDeltaTime unless set otherwise.
         public static float frameTime = 0.02f;
 
-        internal class Timer { public MonoBehaviour owner; public string method; public float at, repeat; }
+        internal class Timer { public MonoBehaviour owner; public string method; public float at; }
 
         internal static void Register(GameObject go) { objects.Add(go); }
         internal static IEnumerable<GameObject> LiveObjects() { return objects.Where(o => !o.destroyed).ToList(); }
@@ -46,7 +46,6 @@ namespace UnityEngine
             Time.Reset(); Input.Reset(); Physics.Reset(); SceneManager.Reset(); Application.Reset(); Screen.Reset();
             Cursor.visible = true;
             Random.InitState(1);
-            Camera.ResetAll();
         }
 
         public static void Run(float seconds)
@@ -63,7 +62,6 @@ namespace UnityEngine
             Time.frameDelta = dt * Time.timeScale;
             Time.realtimeSinceStartup += dt;
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             fixedAccumulator += Time.deltaTime;
             while (Time.timeScale > 0 && fixedAccumulator >= Time.fixedDeltaTime - 1e-5f)
             {
@@ -74,7 +72,6 @@ namespace UnityEngine
                 {
                     foreach (var b in Running()) Messages.Send(b, "FixedUpdate");
                     Physics.Simulate(Time.fixedDeltaTime);
-                    foreach (var co in AllCoroutines()) if (co.waitFixed) co.Resume();
                 }
                 finally { inFixedStep = false; }
             }
@@ -83,12 +80,11 @@ namespace UnityEngine
             foreach (var co in AllCoroutines()) co.Resume();
             foreach (var t in invokes.Where(t => t.at <= Time.time).ToList())
             {
-                if (t.repeat > 0) t.at += t.repeat; else invokes.Remove(t);
+                invokes.Remove(t);
                 if (t.owner && t.owner.gameObject.activeInHierarchy) Messages.Send(t.owner, t.method);
             }
             foreach (var b in Running()) Messages.Send(b, "LateUpdate");
             foreach (var b in Running()) Messages.Send(b, "OnGUI");
-            foreach (var co in AllCoroutines()) if (co.waitEndOfFrame) co.Resume();
             foreach (var d in destroys.Where(d => d.at <= Time.time).ToList()) { destroys.Remove(d); DestroyNow(d.obj); }
             if (pendingScene == null) pendingScene = AsyncOperation.Next();
             if (pendingScene != null)
@@ -272,7 +268,7 @@ namespace UnityEngine
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal string methodName;
-        internal bool done, waitFixed, waitEndOfFrame;
+        internal bool done;
         object waitFor;
         float until = -1; bool realtime;
         internal IEnumerator Root;
@@ -286,14 +282,13 @@ namespace UnityEngine
             if (done) return;
             if (waitFor is Coroutine c && !c.done) return;
             if (waitFor is AsyncOperation op && !op.isDone) return;
-            if (waitFor is CustomYieldInstruction cy && cy.keepWaiting) return;
             if (until >= 0 && (realtime ? Time.realtimeSinceStartup : Time.time) < until - 1e-5f) return;
             Step();
         }
 
         internal void Step()
         {
-            waitFor = null; until = -1; waitFixed = waitEndOfFrame = false;
+            waitFor = null; until = -1;
             while (stack.Count > 0)
             {
                 bool more;
@@ -306,8 +301,6 @@ namespace UnityEngine
                 {
                     case WaitForSeconds w: until = Time.time + w.seconds; realtime = false; return;
                     case WaitForSecondsRealtime w: until = Time.realtimeSinceStartup + w.seconds; realtime = true; return;
-                    case WaitForFixedUpdate _: waitFixed = true; return;
-                    case WaitForEndOfFrame _: waitEndOfFrame = true; return;
                     case IEnumerator nested: stack.Push(nested); continue;
                     default: waitFor = y; return;
                 }
@@ -319,26 +312,13 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForSecondsRealtime : YieldInstruction { internal float seconds; public WaitForSecondsRealtime(float time) { seconds = time; } }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current { get { return null; } }
-        public bool MoveNext() { return keepWaiting; }
-        public void Reset() { }
-    }
 
     public static class Time
     {
         internal static float frameDelta;
         public static float time, unscaledDeltaTime, realtimeSinceStartup, timeScale = 1, fixedDeltaTime = 0.02f;
         public static float deltaTime { get { return Engine.inFixedStep ? fixedDeltaTime : frameDelta; } }
-        public static int frameCount;
-        public static float unscaledTime { get { return realtimeSinceStartup; } }
-        public static float fixedTime { get { return time; } }
         public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        internal static void Reset() { time = frameDelta = unscaledDeltaTime = realtimeSinceStartup = 0; timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0; }
+        internal static void Reset() { time = frameDelta = unscaledDeltaTime = realtimeSinceStartup = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
     }
 }

@@ -12,23 +12,15 @@ namespace UnityEngine
         None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
         FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
     }
-    public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic, ContinuousSpeculative }
-    public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity, centerOfMass;
-        public bool useGravity = true, isKinematic, detectCollisions = true, freezeRotation;
-        public float mass = 1, drag, angularDrag = 0.05f, maxAngularVelocity = 7;
+        public Vector3 velocity, angularVelocity;
+        public bool useGravity = true, isKinematic, freezeRotation;
+        public float mass = 1;
         public RigidbodyConstraints constraints;
-        public CollisionDetectionMode collisionDetectionMode;
-        public RigidbodyInterpolation interpolation;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-        public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
@@ -40,7 +32,6 @@ namespace UnityEngine
                 case ForceMode.VelocityChange: velocity += force; break;
             }
         }
-        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(force, mode); }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)
         {
@@ -51,12 +42,8 @@ namespace UnityEngine
             float falloff = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
             AddForce(dir * explosionForce * falloff, mode);
         }
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { }
         public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion q) { transform.rotation = q; }
         public void ResetInertiaTensor() { }
-        public void WakeUp() { }
-        public void Sleep() { velocity = Vector3.zero; }
     }
 
     public class Collider : Component
@@ -64,7 +51,6 @@ namespace UnityEngine
         bool m_enabled = true;
         public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
         public bool isTrigger;
-        public PhysicMaterial material, sharedMaterial;
         public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
         public Bounds bounds { get { var (min, max) = Box(); return new Bounds((min + max) / 2, max - min); } }
         internal virtual Vector3 LocalSize { get { return Vector3.one; } }
@@ -101,8 +87,6 @@ namespace UnityEngine
         internal override Vector3 LocalSize { get { var v = Vector3.one * radius * 2; v[direction] = Math.Max(height, radius * 2); return v; } }
         internal override Vector3 LocalCenter { get { return center; } }
     }
-    public class MeshCollider : Collider { public bool convex; }
-    public class PhysicMaterial : Object { }
 
     public struct Bounds
     {
@@ -127,8 +111,6 @@ namespace UnityEngine
         public ContactPoint[] contacts;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
-        public ContactPoint GetContact(int i) { return contacts[i]; }
-        public int contactCount { get { return contacts.Length; } }
     }
 
     public struct RaycastHit
@@ -140,19 +122,10 @@ namespace UnityEngine
         public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
-    public struct Ray
-    {
-        public Vector3 origin, direction;
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float d) { return origin + direction * d; }
-    }
-
-    public class Joint : Component { public Rigidbody connectedBody; public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity; public bool enableCollision; }
+    public class Joint : Component { public Rigidbody connectedBody; }
     public class FixedJoint : Joint { }
-    public class HingeJoint : Joint { }
     public class CharacterJoint : Joint { public bool enableProjection; }
-    public class SpringJoint : Joint { }
-    public class ConstantForce : Behaviour { public Vector3 force, relativeForce, torque; }
+    public class ConstantForce : Behaviour { public Vector3 force; }
 
     public static class Physics
     {
@@ -187,7 +160,6 @@ namespace UnityEngine
             {
                 if (rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
-                if (rb.drag > 0) rb.velocity *= Math.Max(0, 1 - rb.drag * dt);
                 var v = rb.velocity;
                 var c = rb.constraints;
                 if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
@@ -217,8 +189,7 @@ namespace UnityEngine
                     float d = v[axis] * dt;
                     if (d == 0) continue;
                     Collider hitOwn = null, hitOther = null;
-                    if (rb.detectCollisions)
-                        foreach (var mine in own)
+                    foreach (var mine in own)
                         {
                             var a = mine.Box();
                             var swept = a;
@@ -316,12 +287,7 @@ namespace UnityEngine
             }
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(origin, direction, out _, float.PositiveInfinity); }
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return Raycast(origin, direction, out _, maxDistance); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return Raycast(origin, direction, out _, maxDistance); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(origin, direction, out hitInfo, float.PositiveInfinity); }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { return Raycast(origin, direction, out hitInfo, maxDistance); }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity) { return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance); }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
             hitInfo = new RaycastHit();
@@ -353,12 +319,6 @@ namespace UnityEngine
         }
         static bool Inside(Vector3 p, Vector3 min, Vector3 max) { return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z; }
 
-        public static bool Linecast(Vector3 start, Vector3 end) { return Linecast(start, end, out _); }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) { return Raycast(start, end - start, out hitInfo, (end - start).magnitude); }
-        public static Collider[] OverlapSphere(Vector3 position, float radius)
-        {
-            var box = (position - Vector3.one * radius, position + Vector3.one * radius);
-            return Live().Where(c => Overlap(c.Box(), box)).ToArray();
-        }
     }
 }

@@ -15,9 +15,9 @@ public class SmoothFollow : MonoBehaviour
     public bool noDelay;
     public float acceleration;
 
-    public float def_distance = 5;
-    public float def_height = 2.5f;
-    public float followSpeed = 5;
+    [SerializeField] float def_distance = 5;
+    [SerializeField] float def_height = 2.5f;
+    [SerializeField] float followSpeed = 5;
     float distance;
     float height;
 

@@ -6,10 +6,10 @@ public class Skill3 : MonoBehaviour
 {
     public GameObject aircraft;
     public Npc1 girlNpc;
-    public float turn_speed = 60;
-    public float fly_force = 10;
-    public float lift = 0.9f;
-    public float outOfControlTime = 2;
+    [SerializeField] float turn_speed = 60;
+    [SerializeField] float fly_force = 10;
+    [SerializeField] float lift = 0.9f; // share of gravity that her wings hold up
+    [SerializeField] float outOfControlTime = 2;
     private Player player;
     private float outOfControl;
 

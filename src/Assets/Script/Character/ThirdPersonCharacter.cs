@@ -8,12 +8,12 @@ using UnityEngine;
 [RequireComponent(typeof(Animator))]
 public class ThirdPersonCharacter : MonoBehaviour
 {
-    public float m_MovingTurnSpeed = 360;
-    public float m_StationaryTurnSpeed = 180;
-    public float m_JumpPower = 6f;
-    public float m_MoveSpeed = 2f; // m/s at full forward (the animation's root motion in Unity)
-    public float m_RunSpeedMultiplier = 2f;
-    public float m_GroundCheckDistance = 0.3f;
+    [SerializeField] float m_MovingTurnSpeed = 360;
+    [SerializeField] float m_StationaryTurnSpeed = 180;
+    [SerializeField] float m_JumpPower = 6f;
+    [SerializeField] float m_MoveSpeed = 2f; // m/s at full forward (the animation's root motion in Unity)
+    [SerializeField] float m_RunSpeedMultiplier = 2f;
+    [SerializeField] float m_GroundCheckDistance = 0.3f;
     public float extraTurnSpeed = 1;
     public GameObject head;
 

@@ -6,7 +6,7 @@ public class AutoLauncher : MonoBehaviour
 {
     public Bullet bullet;
     public GameObject player; // the robot that shoots
-    public float shot_interval = 0.5f;
+    [SerializeField] float shot_interval = 0.5f;
 
     void OnEnable()
     {
