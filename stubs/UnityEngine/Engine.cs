@@ -31,7 +31,7 @@ namespace UnityEngine
         // Makes a scene object a prefab asset: outside the world until Instantiate copies it.
         public static GameObject MakeAsset(GameObject go) { go.asset = true; return go; }
 
-        public static void ReportException(Exception e, Object context, string message)
+        internal static void ReportException(Exception e, Object context, string message)
         {
             Errors.Add(e);
             Console.Error.WriteLine("Exception in " + (context != null ? context.GetType().Name + "." : "") + message + ": " + e);

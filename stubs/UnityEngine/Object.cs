@@ -86,7 +86,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         Transform m_transform;
-        internal bool m_activeSelf = true, asset, keep, everActive;
+        internal bool m_activeSelf = true, asset, keep;
         public string tag = "Untagged";
         public int layer;
         public bool isStatic;
@@ -141,7 +141,6 @@ namespace UnityEngine
 
         internal void Wake()
         {
-            everActive = true;
             foreach (var c in components.ToList())
                 c.WakeUp();
         }
