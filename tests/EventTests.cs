@@ -8,8 +8,6 @@ public class EventTests : Game
 {
     public EventTests() { StartNewGame(); Run(0.5f); }
 
-    static Weapon Hit(float damage) { var w = new Weapon(); w.damage = damage; return w; }
-
     Spot PlaceSpot(Spot.SpotStyle style, Vector3 at)
     {
         var spot = Places.Box("spot", at, new Vector3(2, 2, 2)).AddComponent<Spot>();
@@ -98,20 +96,16 @@ public class EventTests : Game
     public void ThingsBreakBelowZeroWithDropAndExplosion()
     {
         var thing = PlaceThing(true, true);
-        thing.DeductPoints(Hit(15));
+        thing.DeductPoints(Places.Hit(15));
         Assert.Equal(5, thing.durability);
-        var fire = Hit(5);
-        fire.weaponProperty = Weapon.WeaponProperty.fire;
-        fire.weaponProperty_damage = 5;
-        fire.fireHitEffect = Scenes.Effect("fire", true);
-        thing.DeductPoints(fire);
+        thing.DeductPoints(Places.Hit(5, Weapon.WeaponProperty.fire, 5));
         Assert.NotNull(GameObject.Find("barreldrop_item"));
         Run(0.15f);
         Assert.NotNull(Object.FindObjectOfType<Explosion>());
         Assert.False(thing);
 
         var plain = PlaceThing(false, false);
-        plain.DeductPoints(Hit(25));
+        plain.DeductPoints(Places.Hit(25));
         Run(0.05f);
         Assert.False(plain);
         Assert.Null(GameObject.Find("barreldrop_item(Clone)"));
@@ -175,17 +169,17 @@ public class EventTests : Game
         Run(0.6f);
         Assert.False(a.gameObject.activeSelf);
         Assert.True(b.gameObject.activeSelf); // chained after its wait
-        weak.DeductPoints(Hit(1));
+        weak.DeductPoints(Places.Hit(1));
         Assert.False(b.gameObject.activeSelf);
         Assert.True(end.gameObject.activeSelf);
 
         var control = Scenes.Child("control", null).AddComponent<StatueControlPoint>();
         control.mainStatue = main;
         control.Effect = Scenes.Effect("spark");
-        control.DeductPoints(Hit(1));
+        control.DeductPoints(Places.Hit(1));
         Assert.Equal(0, main.current_hp);
         Assert.False(main.isDie);
-        control.DeductPoints(Hit(1));
+        control.DeductPoints(Places.Hit(1));
         Assert.True(main.isDie);
         Assert.True(dead.gameObject.activeSelf);
         Assert.False(end.gameObject.activeSelf);
@@ -345,9 +339,9 @@ public class EventTests : Game
         var damage = Scenes.Child("damageEvent", null).AddComponent<DamageEvent>();
         damage.durability = 20;
         damage.startCamera = Cam("damageCam", new Vector3(5, 3, 5), 0.3f);
-        damage.DeductPoints(Hit(10));
+        damage.DeductPoints(Places.Hit(10));
         Assert.True(damage.gameObject.activeSelf);
-        damage.DeductPoints(Hit(10));
+        damage.DeductPoints(Places.Hit(10));
         Assert.False(damage.gameObject.activeSelf);
 
         var robot = Robots.Robot<BallRobot2>(new Vector3(0, 4, 14), Vector3.zero);
@@ -356,7 +350,7 @@ public class EventTests : Game
         robot.gameObject.SetActive(true);
         var point = Scenes.Child("hitPoint", null).AddComponent<InteractHitPoint>();
         point.interactOjbect = robot.gameObject;
-        point.DeductPoints(Hit(1));
+        point.DeductPoints(Places.Hit(1));
         Assert.Equal(BallRobot2.RobotState.stop, robot.robotState);
     }
 

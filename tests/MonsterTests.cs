@@ -19,8 +19,7 @@ public class MonsterTests : Game
 
     static Weapon Hit(float damage, GameObject at = null, Weapon.AttackStyle style = Weapon.AttackStyle.attack)
     {
-        var w = new Weapon();
-        w.damage = damage;
+        var w = Places.Hit(damage);
         w.attackStyle = style;
         w.coll_obj = at;
         return w;
@@ -98,10 +97,7 @@ public class MonsterTests : Game
         monster.anim.Play("defence");
         monster.DeductPoints(Hit(10, null, Weapon.AttackStyle.block));
         Assert.Equal(940, monster.current_hp);
-        var fire = Hit(10);
-        fire.weaponProperty = Weapon.WeaponProperty.fire;
-        fire.weaponProperty_damage = 5;
-        fire.fireHitEffect = Scenes.Effect("fireHit", true);
+        var fire = Places.Hit(10, Weapon.WeaponProperty.fire, 5);
         monster.DeductPoints(fire);
         Assert.Equal(925, monster.current_hp);
         monster.fire_resistance = true;

@@ -8,6 +8,17 @@ public static class Places
         return Scenes.Box(name, null, position, size, trigger);
     }
 
+    // A blow as the game's scripts make one: a new Weapon with its damage and property.
+    public static Weapon Hit(float damage, Weapon.WeaponProperty property = Weapon.WeaponProperty.none, float propertyDamage = 0)
+    {
+        var w = new Weapon();
+        w.damage = damage;
+        w.weaponProperty = property;
+        w.weaponProperty_damage = propertyDamage;
+        w.lightningHitEffect = w.fireHitEffect = Scenes.Effect("hitEffect", true);
+        return w;
+    }
+
     public static Explosion ExplosionPrefab()
     {
         var go = Scenes.Prefab("Explosion");

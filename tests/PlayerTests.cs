@@ -185,25 +185,15 @@ public class PlayerTests : Game
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
     }
 
-    static Weapon Hit(float damage, Weapon.WeaponProperty property = Weapon.WeaponProperty.none, float propertyDamage = 0)
-    {
-        var w = new Weapon();
-        w.damage = damage;
-        w.weaponProperty = property;
-        w.weaponProperty_damage = propertyDamage;
-        w.lightningHitEffect = w.fireHitEffect = Scenes.Effect("hitEffect", true);
-        return w;
-    }
-
     [Fact]
     public void DamageLessDefenceDownToZeroKills()
     {
         ThePlayer.defense = 5;
-        ThePlayer.SendMessage("DeductPoints", Hit(25));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(25));
         Assert.Equal(80, ThePlayer.current_hp);
-        ThePlayer.SendMessage("DeductPoints", Hit(3));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(3));
         Assert.Equal(80, ThePlayer.current_hp);
-        ThePlayer.SendMessage("DeductPoints", Hit(500));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(500));
         Assert.Equal(0, ThePlayer.current_hp);
         Assert.True(ThePlayer.IsDead);
         Assert.NotEqual(0, ThePlayer.m_Animator.GetInteger("Dead"));
@@ -213,36 +203,36 @@ public class PlayerTests : Game
     public void FireAndLightningAddDamageUnlessResisted()
     {
         var control = ThePlayer.GetComponent<ThirdPersonUserControl>();
-        ThePlayer.SendMessage("DeductPoints", Hit(10, Weapon.WeaponProperty.fire, 5));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(10, Weapon.WeaponProperty.fire, 5));
         Assert.Equal(85, ThePlayer.current_hp);
         control.fire_resistance = true;
-        ThePlayer.SendMessage("DeductPoints", Hit(10, Weapon.WeaponProperty.fire, 5));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(10, Weapon.WeaponProperty.fire, 5));
         Assert.Equal(75, ThePlayer.current_hp);
-        ThePlayer.SendMessage("DeductPoints", Hit(10, Weapon.WeaponProperty.lightning, 5));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(10, Weapon.WeaponProperty.lightning, 5));
         Assert.Equal(60, ThePlayer.current_hp);
         control.lightning_resistance = true;
-        ThePlayer.SendMessage("DeductPoints", Hit(10, Weapon.WeaponProperty.lightning, 5));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(10, Weapon.WeaponProperty.lightning, 5));
         Assert.Equal(50, ThePlayer.current_hp);
     }
 
     [Fact]
     public void AbnormalStatesRunTheirCourse()
     {
-        ThePlayer.SendMessage("DeductPoints", Hit(0, Weapon.WeaponProperty.burn));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(0, Weapon.WeaponProperty.burn));
         Run(2.6f);
         Assert.Equal(55, ThePlayer.current_hp); // 15 a second from 0.5 s
         ThePlayer.current_hp = 100;
         ThePlayer.GetComponent<ThirdPersonUserControl>().StopAllCoroutines();
-        ThePlayer.SendMessage("DeductPoints", Hit(0, Weapon.WeaponProperty.poison));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(0, Weapon.WeaponProperty.poison));
         Run(2.6f);
         Assert.Equal(90, ThePlayer.current_hp); // 5 every 2 s
-        ThePlayer.SendMessage("DeductPoints", Hit(0, Weapon.WeaponProperty.paralysis));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(0, Weapon.WeaponProperty.paralysis));
         Run(0.6f);
         Assert.True(ThePlayer.m_Animator.GetCurrentAnimatorStateInfo(0).IsName("Tired2"));
-        ThePlayer.SendMessage("DeductPoints", Hit(0, Weapon.WeaponProperty.noise));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(0, Weapon.WeaponProperty.noise));
         Run(0.6f);
         Assert.True(ThePlayer.m_Animator.GetCurrentAnimatorStateInfo(0).IsName("fear"));
-        ThePlayer.SendMessage("DeductPoints", Hit(0, Weapon.WeaponProperty.black_out));
+        ThePlayer.SendMessage("DeductPoints", Places.Hit(0, Weapon.WeaponProperty.black_out));
         Run(0.6f);
         Assert.NotNull(GameObject.Find("DamageText(Clone)"));
     }
@@ -252,14 +242,14 @@ public class PlayerTests : Game
     {
         ThePlayer.current_shield.gameObject.SetActive(true);
         ThePlayer.m_Animator.Play("GroundedBlock");
-        var w = Hit(30);
+        var w = Places.Hit(30);
         w.coll_obj = ThePlayer.current_shield.gameObject;
         w.hitPosition = ThePlayer.transform.position - ThePlayer.transform.forward * 2; // the model faces -forward
         ThePlayer.SendMessage("DeductPoints", w);
         Assert.Equal(100, ThePlayer.current_hp);
         Assert.Equal(70, ThePlayer.current_stamina, 0);
 
-        w = Hit(30);
+        w = Places.Hit(30);
         w.coll_obj = ThePlayer.current_shield.gameObject;
         w.hitPosition = ThePlayer.transform.position + ThePlayer.transform.forward * 2; // from behind
         ThePlayer.SendMessage("DeductPoints", w);
@@ -270,7 +260,7 @@ public class PlayerTests : Game
     public void ShieldDownDoesNotBlock()
     {
         ThePlayer.current_shield.gameObject.SetActive(true);
-        var w = Hit(30);
+        var w = Places.Hit(30);
         w.coll_obj = ThePlayer.current_shield.gameObject;
         w.hitPosition = ThePlayer.transform.position - ThePlayer.transform.forward * 2;
         ThePlayer.SendMessage("DeductPoints", w);

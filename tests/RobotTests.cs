@@ -40,8 +40,7 @@ public class RobotTests : Game
     {
         var robot = CaptureRobot();
         Assert.True(RunUntil(() => Girl.isLight, 3));
-        var w = new Weapon();
-        w.damage = 10;
+        var w = Places.Hit(10);
         robot.DeductPoints(w);
         Run(0.6f);
         Assert.Equal(BallRobot2.RobotState.stop, robot.robotState);
@@ -111,8 +110,7 @@ public class RobotTests : Game
         Assert.True(RunUntil(() => robot.robotState == BallRobot3.RobotState.runaway, 2));
         Assert.False(gun.gameObject.activeSelf);
 
-        var w = new Weapon();
-        w.damage = 10;
+        var w = Places.Hit(10);
         robot.robotState = BallRobot3.RobotState.trace;
         robot.DeductPoints(w);
         Assert.Equal(BallRobot3.RobotState.runaway, robot.robotState);

@@ -92,7 +92,8 @@ public class SmoothFollow : MonoBehaviour
         else
             transform.position = Vector3.Lerp(transform.position, wanted, followSpeed * Time.deltaTime);
 
-        acceleration = Vector3.Distance(before, transform.position) < 0.001f ? 0 : Vector3.Distance(before, transform.position) / Time.deltaTime;
+        float moved = Vector3.Distance(before, transform.position);
+        acceleration = moved < 0.001f ? 0 : moved / Time.deltaTime;
         if (target)
             transform.LookAt(target.position + (target == Player ? Vector3.up * height : Vector3.zero));
     }
