@@ -312,6 +312,7 @@ public static class Scenes
             var character = BuildPlayer(Prefab(hunter).transform, Vector3.zero);
             character.name = hunter;
             character.point = price;
+            character.necklace.gameObject.SetActive(false); // shown off the map: no girl for the necklace to watch
             hunters.BuyHunterList.Add(character);
         }
         MenuButton("Buy", go.transform, hunters.Buy);

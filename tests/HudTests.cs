@@ -57,9 +57,11 @@ public class HudTests : Game
         Assert.Equal(0, Time.timeScale);
         Hud.pause_panel.GetComponent<PauseMenu>().ControlGuide();
         Assert.True(Hud.pause_panel.GetComponent<PauseMenu>().control_guide.activeSelf);
+        Run(0.5f);
         Press("Cancel");
         Assert.False(Hud.pause_panel.activeSelf);
         Assert.Equal(1, Time.timeScale);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

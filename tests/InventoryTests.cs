@@ -154,6 +154,13 @@ public class InventoryTests : Game
         hunters.Buy();
         Assert.Equal(20, User.getPoint());
         Assert.Equal("ranger", User.PlayCharacter_list.Single().name);
+        User.addPoint(100);
+        Click(hunters.BuyScrollBarList.GetComponent<ScrollableList>(), 0);
+        hunters.Buy(); // owned already: not added twice, and the shop keeps its hunter
+        Run(0.05f);
+        Assert.Equal(20, User.getPoint());
+        Click(hunters.BuyScrollBarList.GetComponent<ScrollableList>(), 0);
+        Assert.Empty(Engine.Errors);
         hunters.MyHuntersMenu();
         Run(0.05f);
         Assert.Equal(new[] { "ranger" }, Rows(hunters.MyHumtersScrollBarList.GetComponent<ScrollableList>()));

@@ -238,5 +238,18 @@ public class ItemTests : Game
         Assert.True(bullet);
         Run(0.2f);
         Assert.False(bullet);
+
+        var bomb = Object.Instantiate(Scenes.BulletPrefab()); // explosive, timing out 2 m above the ground while diving at it
+        bomb.transform.position = new Vector3(20, 12, 0);
+        bomb.transform.rotation = Quaternion.LookRotation(Vector3.down);
+        bomb.Vx = 20;
+        bomb.time = 0.5f;
+        bomb.w = new Weapon();
+        bomb.shot_player = ThePlayer.gameObject;
+        bomb.explosion = Places.ExplosionPrefab();
+        Assert.True(RunUntil(() => Object.FindObjectOfType<Explosion>() != null, 0.6f));
+        Run(0.4f);
+        Assert.Single(Object.FindObjectsOfType<Explosion>());
+        Assert.False(bomb);
     }
 }

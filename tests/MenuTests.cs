@@ -192,6 +192,7 @@ public class MenuTests : Game
     public void OptionsShowTheSettingsAndSaveThem()
     {
         Save("SettingsData.json", "{\"language\": 3, \"resolution\": {\"width\": 1600, \"height\": 900, \"refreshRate\": 60}, \"fullScreen\": true, \"music_volume\": 0.5, \"sfx_volume\": 0.2}");
+        Screen.resolutions = Screen.resolutions.Append(new Resolution { width = 1920, height = 1080, refreshRate = 144 }).ToArray();
         ToMainMenu();
         MainMenu.GameOptions();
         Run(0.1f);
@@ -200,23 +201,26 @@ public class MenuTests : Game
         Assert.Equal(0.5f, options.music_volume.value);
         Assert.Equal(0.2f, options.sfx_volume.value);
         Assert.Equal(1, options.Res.value); // 1600 x 900 among Screen.resolutions
-        Assert.Equal(3, options.Res.options.Count);
+        Assert.Equal(4, options.Res.options.Count);
         Assert.True(options.fullScreen.isOn);
 
         options.Lang.value = 6;
-        options.Res.value = 0;
+        options.Res.value = 3; // 1920 x 1080 @ 144Hz
         options.fullScreen.isOn = false;
         options.music_volume.value = 0.9f;
         options.OptionSave();
         Run(0.1f);
         Assert.Equal(Scenes.MainMenu, Scene);
-        Assert.Equal(1280, Screen.width);
+        Assert.Equal(1920, Screen.width);
         Assert.False(Screen.fullScreen);
         var saved = JsonUtility.FromJson<Settings>(Saved("SettingsData.json"));
         Assert.Equal(Language.French, saved.language);
-        Assert.Equal(720, saved.resolution.height);
+        Assert.Equal(144, saved.resolution.refreshRate);
         Assert.Equal(0.9f, saved.music_volume);
         Assert.False(saved.fullScreen);
+        MainMenu.GameOptions();
+        Run(0.1f);
+        Assert.Equal(3, Object.FindObjectOfType<UiOptions>().Res.value);
     }
 
     [Fact]

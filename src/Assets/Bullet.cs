@@ -158,6 +158,7 @@ public class Bullet : MonoBehaviour
         yield return new WaitForSeconds(time);
         if (explosion)
         {
+            stop = true;
             StartCoroutine(generatorExplosion(w.damage, 0f));
         }
         else

@@ -37,6 +37,7 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width = 1920, height = 1080;
+        static int hz = 60; // the refresh rate that the screen was set to
         public static FullScreenMode fullScreenMode = FullScreenMode.FullScreenWindow;
         public static bool fullScreen { get { return fullScreenMode != FullScreenMode.Windowed; } set { fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; } }
         public static Resolution[] resolutions = Defaults();
@@ -44,9 +45,9 @@ namespace UnityEngine
         {
             return new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1600, height = 900, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static void SetResolution(int w, int h, bool full, int refreshRate) { width = w; height = h; fullScreen = full; }
-        internal static void Reset() { width = 1920; height = 1080; fullScreenMode = FullScreenMode.FullScreenWindow; resolutions = Defaults(); }
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = hz }; } }
+        public static void SetResolution(int w, int h, bool full, int refreshRate) { width = w; height = h; fullScreen = full; hz = refreshRate; }
+        internal static void Reset() { width = 1920; height = 1080; hz = 60; fullScreenMode = FullScreenMode.FullScreenWindow; resolutions = Defaults(); }
     }
 
     public static class Cursor

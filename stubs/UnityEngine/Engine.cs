@@ -96,9 +96,10 @@ namespace UnityEngine
             }
         }
 
+        // The behaviours of this phase, each checked again when its turn comes: one turned off earlier in the phase gets nothing.
         static IEnumerable<MonoBehaviour> Running()
         {
-            return behaviours.Where(b => !b.destroyed && b.started && b.enabled && b.gameObject.activeInHierarchy).ToList();
+            return behaviours.ToList().Where(b => !b.destroyed && b.started && b.enabled && b.gameObject.activeInHierarchy);
         }
 
         static IEnumerable<Coroutine> AllCoroutines()

@@ -59,7 +59,13 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t) { if (!ReferenceEquals(obj, null)) Engine.QueueDestroy(obj, t); }
+        public static void Destroy(Object obj, float t)
+        {
+            if (ReferenceEquals(obj, null)) return;
+            var go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go != null && go.transform.root.gameObject.asset) { Debug.LogError("Destroying assets is not permitted to avoid data loss."); return; }
+            Engine.QueueDestroy(obj, t);
+        }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
