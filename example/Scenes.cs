@@ -176,6 +176,11 @@ public static class Scenes
         ui.ItemView = Child("ItemView", t);
         Panel("Image", ui.ItemView.transform);
         Label("Text", ui.ItemView.transform);
+        MenuButton("Items", t, ui.OnItemUi);
+        MenuButton("Skills", t, ui.OnSkillUi);
+        MenuButton("Previous", t, () => ui.itemViewNext(-1));
+        MenuButton("Next", t, () => ui.itemViewNext(1));
+        MenuButton("Use", t, ui.ItemUse);
         ui.action_ui = Child("action_ui", t);
         ui.action_ui.AddComponent<TextMesh>();
         ui.frontSight = Child("frontSight", t);
@@ -245,6 +250,7 @@ public static class Scenes
         types.menu = menu;
         foreach (var (label, i) in new[] { ("Weapon", 0), ("Shield", 1), ("SubWeapon", 2), ("Armor", 3) })
             MenuButton(label, types.transform, () => types.ItemType(i));
+        MenuButton("Exit", types.transform, types.Exit);
         menu.nameUi = Label("name", menu.transform);
         menu.textUi = Label("text", menu.transform);
         menu.selectButton = MenuButton("item", menu.transform, () => { }).gameObject;
@@ -252,7 +258,9 @@ public static class Scenes
         details.nameUi = Label("name", details.transform);
         details.textUi = Label("text", details.transform);
         details.itemMenu = menu;
+        MenuButton("Exit", menu.transform, menu.Exit);
         MenuButton("Drop", details.transform, details.Drop);
+        MenuButton("Exit", details.transform, details.Exit);
         foreach (var m in new GameObject[] { go, menu.gameObject, details.gameObject }) m.SetActive(false);
         return go;
     }
@@ -290,6 +298,8 @@ public static class Scenes
             goods.point = price;
             shop.BuyitemList.Add(goods);
         }
+        MenuButton("Buy Menu", go.transform, shop.BuyMenu);
+        MenuButton("Sell Menu", go.transform, shop.SellMenu);
         MenuButton("Sell", go.transform, shop.Sell);
         MenuButton("Buy", go.transform, shop.Buy);
         MenuButton("Back", go.transform, shop.Back);
@@ -315,6 +325,8 @@ public static class Scenes
             character.necklace.gameObject.SetActive(false); // shown off the map: no girl for the necklace to watch
             hunters.BuyHunterList.Add(character);
         }
+        MenuButton("Buy Menu", go.transform, hunters.BuyMenu);
+        MenuButton("My Hunters", go.transform, hunters.MyHuntersMenu);
         MenuButton("Buy", go.transform, hunters.Buy);
         MenuButton("Cure", go.transform, hunters.Cure);
         MenuButton("Back", go.transform, hunters.Back);

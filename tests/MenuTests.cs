@@ -224,6 +224,21 @@ public class MenuTests : Game
     }
 
     [Fact]
+    public void TheExampleSetsTheLanguageInOptionsAndSavesIt()
+    {
+        Engine.Reset(); // Program.Main boots the game itself
+        var (stdin, stdout, output) = (System.Console.In, System.Console.Out, new System.IO.StringWriter());
+        System.Console.SetIn(new System.IO.StringReader("wait 10.1\nclick Options\nset Lang 6\nclick Save\nquit\n"));
+        System.Console.SetOut(output);
+        try { Program.Main(); }
+        finally { System.Console.SetIn(stdin); System.Console.SetOut(stdout); }
+        Assert.Equal(Language.French, JsonUtility.FromJson<Settings>(Saved("SettingsData.json")).language);
+        var printed = output.ToString().Split('\n');
+        Assert.StartsWith("scene UserMainMenu", printed.Last(l => l.StartsWith("scene ")));
+        Assert.Contains("Nouvelle partie", printed.Last(l => l.StartsWith("labels: ")));
+    }
+
+    [Fact]
     public void OptionsBackLeavesTheSettingsUnsaved()
     {
         ToMainMenu();

@@ -50,6 +50,7 @@ namespace UnityEngine.UI
 
     public class Selectable : UIBehaviour
     {
+        public bool interactable = true;
     }
     public class Button : Selectable
     {
