@@ -62,14 +62,16 @@ public static class Program
         }
     }
 
-    // Runs the frame of the click and the next one (where a scene it loads starts), then prints the status and the menu screen's labels.
+    // Runs the frame of the click and the next one (where a scene it loads starts), then prints the status and the labels of the menu screen, the HUD's open screens and its item view.
     static void Show()
     {
         Engine.Step();
         Engine.Step();
         Console.WriteLine(Status());
         var manager = ManagerClass.Instance ? ManagerClass.Instance.transform.root : null;
-        Console.WriteLine("labels: " + string.Join(" | ", UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.transform.root != manager && t.text != "").Select(t => t.text)));
+        var screens = new[] { Scenes.hud.ItemUi, Scenes.hud.SkillUi, Scenes.hud.pause_panel, Scenes.hud.ItemView };
+        Console.WriteLine("labels: " + string.Join(" | ", UnityEngine.Object.FindObjectsOfType<Text>()
+            .Where(t => (t.transform.root != manager || screens.Any(s => t.transform.IsChildOf(s.transform))) && t.text != "").Select(t => t.text)));
     }
 
     static string Status()

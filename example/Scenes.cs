@@ -288,8 +288,8 @@ public static class Scenes
         shop.SellView = Child("SellView", go.transform);
         shop.BuyScrollBarList = ListView("BuyScrollBarList", shop.BuyView.transform, go).gameObject;
         shop.SellScrollBarList = ListView("SellScrollBarList", shop.SellView.transform, go).gameObject;
-        shop.selectIBuyItemName = Label("selectIBuyItemName", go.transform);
-        shop.selectSellItemName = Label("selectSellItemName", go.transform);
+        shop.selectIBuyItemName = Label("selectIBuyItemName", shop.BuyView.transform);
+        shop.selectSellItemName = Label("selectSellItemName", shop.SellView.transform);
         shop.CurrentGold = Label("CurrentGold", go.transform);
         foreach (var (item, price) in new[] { ("potion", 10), ("bomb", 30) })
         {
@@ -314,8 +314,8 @@ public static class Scenes
         hunters.MyHuntersView = Child("MyHuntersView", go.transform);
         hunters.BuyScrollBarList = ListView("BuyScrollBarList", hunters.BuyView.transform, go).gameObject;
         hunters.MyHumtersScrollBarList = ListView("MyHumtersScrollBarList", hunters.MyHuntersView.transform, go).gameObject;
-        hunters.selectBuyCharacterName = Label("selectBuyCharacterName", go.transform);
-        hunters.selectMyCharacterName = Label("selectMyCharacterName", go.transform);
+        hunters.selectBuyCharacterName = Label("selectBuyCharacterName", hunters.BuyView.transform);
+        hunters.selectMyCharacterName = Label("selectMyCharacterName", hunters.MyHuntersView.transform);
         hunters.CurrentGold = Label("CurrentGold", go.transform);
         foreach (var (hunter, price) in new[] { ("ranger", 100), ("knight", 250) })
         {

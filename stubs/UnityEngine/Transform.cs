@@ -29,6 +29,7 @@ namespace UnityEngine
 
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
         public Transform root { get { var t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
+        public bool IsChildOf(Transform parent) { var t = this; while (t != null && t != parent) t = t.m_parent; return t != null; }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
