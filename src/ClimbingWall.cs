@@ -84,7 +84,7 @@ public class ClimbingWall : MonoBehaviour {
                             time = 0;
                         }
                     }
-                    else if(CrossPlatformInputManager.GetButtonDown("Fire2") && time > 1f)
+                    else if(ManagerClass.Instance.GetFixedButtonDown("Fire2") && time > 1f)
                     {
                             other.GetComponent<Rigidbody>().isKinematic = false;
                             other.GetComponent<Animator>().SetBool("hang", false);

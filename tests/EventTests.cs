@@ -54,7 +54,7 @@ public class EventTests : Game
 
         var girlPoint = PlaceSpot(Spot.SpotStyle.girl_point, ThePlayer.transform.position + Vector3.up);
         Run(0.05f);
-        Press("Fire5");
+        TapBetweenSteps("Fire5");
         Assert.Equal(girlPoint.transform.position + new Vector3(0, 5, 0), Girl.transform.position);
     }
 
@@ -66,7 +66,7 @@ public class EventTests : Game
         machine.outputObject.SetActive(false);
         machine.need_assemble_Object = Scenes.Child("parts", null);
         Run(0.1f);
-        Press("Fire1");
+        TapBetweenSteps("Fire1");
         Assert.True(machine.outputObject.activeSelf);
         Assert.False(machine.need_assemble_Object.activeSelf);
         Assert.False(machine.gameObject.activeSelf);
@@ -76,7 +76,7 @@ public class EventTests : Game
         broken.disassemble_Object = Scenes.Child("pieces", null);
         broken.disassemble_Object.SetActive(false);
         Run(0.1f);
-        Press("Fire1");
+        TapBetweenSteps("Fire1");
         Assert.True(broken.disassemble_Object.activeSelf);
         Assert.False(broken.gameObject.activeSelf);
     }
@@ -178,8 +178,6 @@ public class EventTests : Game
         control.Effect = Scenes.Effect("spark");
         control.DeductPoints(Places.Hit(1));
         Assert.Equal(0, main.current_hp);
-        Assert.False(main.isDie);
-        control.DeductPoints(Places.Hit(1));
         Assert.True(main.isDie);
         Assert.True(dead.gameObject.activeSelf);
         Assert.False(end.gameObject.activeSelf);
@@ -333,7 +331,7 @@ public class EventTests : Game
         asked.needButton = true;
         Run(0.1f);
         Assert.Equal("?", Hud.action_ui.GetComponent<TextMesh>().text);
-        Press("Fire1");
+        TapBetweenSteps("Fire1");
         Assert.False(asked.gameObject.activeSelf);
 
         var damage = Scenes.Child("damageEvent", null).AddComponent<DamageEvent>();

@@ -53,6 +53,15 @@ public abstract class Game : IDisposable
         Engine.Step();
     }
 
+    // A tap at four frames a physics step, pressed and released on frames without one, then the frames up to the next step.
+    protected static void TapBetweenSteps(string button)
+    {
+        Engine.frameTime = 0.005f;
+        Press(button);
+        Run(0.01f);
+        Engine.frameTime = 0.02f;
+    }
+
     protected void Save(string file, string json) { File.WriteAllText(Path.Combine(dataPath, file), json); }
     protected string Saved(string file) { return File.ReadAllText(Path.Combine(dataPath, file)); }
 

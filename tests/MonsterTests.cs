@@ -53,9 +53,8 @@ public class MonsterTests : Game
         monster.spell = spell.gameObject;
         monster.gameObject.SetActive(true);
         spell.gameObject.SetActive(false);
-        // the timer that swaps every 5 s in play (Start runs from OnEnable and again as Start, so two timers swap twice at once)
+        // the timer that swaps every 5 s in play: one timer, one swap
         Assert.True(RunUntil(() => monster.anim.GetBool("ChangeWeapon"), 6));
-        monster.changeMode();
         Assert.True(monster.current_weapon == spell.gameObject && spell.gameObject.activeSelf);
         Assert.False(monster.weapon.activeSelf);
         monster.changeMode();
@@ -116,7 +115,7 @@ public class MonsterTests : Game
         Run(0.1f);
         monster.anim.Play("GroundedBlock");
         var w = Hit(10, monster.gameObject);
-        w.hitPosition = monster.transform.position - monster.transform.forward * 2;
+        w.hitPosition = monster.transform.position + monster.transform.forward * 2; // in front
         monster.DeductPoints(w);
         Assert.Equal(100, monster.current_hp);
     }
@@ -199,11 +198,11 @@ public class MonsterTests : Game
         Run(0.1f);
         Assert.Equal("Talk", Hud.action_ui.GetComponent<TextMesh>().text);
         Assert.False(ThePlayer.GetComponent<ThirdPersonUserControl>().actionEnable);
-        Press("Fire1");
+        TapBetweenSteps("Fire1");
         Assert.Equal(ThePlayer.GetComponent<ThirdPersonUserControl>().holdTr, npc.holdTr);
         Run(2);
         Assert.InRange(Vector3.Distance(npc.transform.position, npc.holdTr.position), 0, 3);
-        Press("Fire2");
+        TapBetweenSteps("Fire2");
         Assert.Null(npc.holdTr);
         Assert.True(ThePlayer.GetComponent<ThirdPersonUserControl>().actionEnable);
     }

@@ -244,14 +244,14 @@ public class PlayerTests : Game
         ThePlayer.m_Animator.Play("GroundedBlock");
         var w = Places.Hit(30);
         w.coll_obj = ThePlayer.current_shield.gameObject;
-        w.hitPosition = ThePlayer.transform.position - ThePlayer.transform.forward * 2; // the model faces -forward
+        w.hitPosition = ThePlayer.transform.position + ThePlayer.transform.forward * 2; // in front
         ThePlayer.SendMessage("DeductPoints", w);
         Assert.Equal(100, ThePlayer.current_hp);
         Assert.Equal(70, ThePlayer.current_stamina, 0);
 
         w = Places.Hit(30);
         w.coll_obj = ThePlayer.current_shield.gameObject;
-        w.hitPosition = ThePlayer.transform.position + ThePlayer.transform.forward * 2; // from behind
+        w.hitPosition = ThePlayer.transform.position - ThePlayer.transform.forward * 2; // from behind
         ThePlayer.SendMessage("DeductPoints", w);
         Assert.Equal(70, ThePlayer.current_hp);
     }

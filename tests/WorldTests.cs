@@ -71,7 +71,7 @@ public class WorldTests : Game
         var top = Places.Box("wall top", new Vector3(0, 4, 3), new Vector3(1, 2, 1)).AddComponent<ClimbingWall>();
         var ledge = Scenes.Child("ledge", null, new Vector3(0, 6, 4));
         wall.Up_object = top.gameObject;
-        wall.rotTarget = Scenes.Child("rot", null, new Vector3(0, 1, 1));
+        wall.rotTarget = Scenes.Child("rot", null, new Vector3(0, 1, 5)); // the player turns to face it
         top.Up_object = ledge;
         top.Down_object = wall.gameObject;
         top.rotTarget = wall.rotTarget;
@@ -89,7 +89,7 @@ public class WorldTests : Game
     public void ClimbingWallFire2LetsGo()
     {
         var wall = Places.Box("wall", new Vector3(0, 1, 3), new Vector3(1, 2, 1)).AddComponent<ClimbingWall>();
-        wall.rotTarget = Scenes.Child("rot", null, new Vector3(0, 1, 1));
+        wall.rotTarget = Scenes.Child("rot", null, new Vector3(0, 1, 5));
         Input.SetAxis("Vertical", 1);
         Assert.True(RunUntil(() => ThePlayer.GetComponent<Rigidbody>().isKinematic, 3));
         Input.SetAxis("Vertical", 0);

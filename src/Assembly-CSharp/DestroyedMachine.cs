@@ -32,7 +32,7 @@ public class DestroyedMachine : MonoBehaviour
         if (other.gameObject.tag == "Player")
         {
             Debug.Log("desM");
-            if (CrossPlatformInputManager.GetButtonUp("Fire1"))
+            if (ManagerClass.Instance.GetFixedButtonUp("Fire1"))
 
             {
                 if (need_assemble_Object)

@@ -44,7 +44,7 @@ public class DropItem : MonoBehaviour
     {
         if (other.gameObject.tag.Equals("Player"))
         {
-            if (CrossPlatformInputManager.GetButtonDown("Fire1"))
+            if (ManagerClass.Instance.GetFixedButtonDown("Fire1"))
             {
                 pickUP(other);
             }

@@ -63,6 +63,7 @@ public class Bird : MonoBehaviour
             {
                 holdTr = t;
                 float origin = Vector3.Distance(holdTr.position, gameObject.transform.position);
+                dist = origin;
                 while (true)
                 {
                     anim.SetBool("fly", true);
@@ -77,7 +78,7 @@ public class Bird : MonoBehaviour
                 anim.SetBool("fly", false);
                 yield return new WaitForSeconds(0.25f);
             }
-            if (loop) break;
+            if (!loop) break;
             yield return new WaitForSeconds(0.01f);
             anim.SetBool("standFly", true);
         }
@@ -87,7 +88,7 @@ public class Bird : MonoBehaviour
     public void action(GameObject obj)
     {
         isFly = true;
-        if (holdEnable)
+        if (holdEnable && obj)
         {
             holdTr = obj.transform;
             StartCoroutine(Fly(obj));

@@ -37,7 +37,7 @@ public class Map : MonoBehaviour {
 
 		if (startCamera) 
 			startCamera.RunCam();
-		else {
+		else if (instance_player != null) {
 			ManagerClass.Instance.playerUi.GetComponent<UI>().CinematicMode(false,null,ManagerClass.Instance.currentGameInfo.currentMap.instance_player.transform,ManagerClass.Instance.currentGameInfo.currentMap.instance_player.transform,0);
 			ManagerClass.Instance.currentGameInfo.currentMap.instance_player.GetComponent<ThirdPersonUserControl> ().enabled = true;
 			ManagerClass.Instance.currentGameInfo.currentMap.instance_player.GetComponent<ThirdPersonCharacter> ().enabled = true;
@@ -143,7 +143,8 @@ public class Map : MonoBehaviour {
 			ManagerClass.Instance.playerUi.GetComponent<UI> ().CinematicMode (false, tmpCam.camPos, tmpCam.camPos, instance_girlNpc.transform, tmpCam.camMoveSpeed);
 		}
 		yield return new WaitForSeconds (1f);
-		ManagerClass.Instance.playerUi.GetComponent<UI> ().CinematicMode (false, PlayCam.camPos, PlayCam.camPos, PlayCam.camTarget, PlayCam.camMoveSpeed);
+		if (PlayCam != null)
+			ManagerClass.Instance.playerUi.GetComponent<UI> ().CinematicMode (false, PlayCam.camPos, PlayCam.camPos, PlayCam.camTarget, PlayCam.camMoveSpeed);
 		onPlayCam = true;
 	}
 

@@ -101,7 +101,7 @@ public class NextEvent : MonoBehaviour
                     StartEvent();
                 }
             }
-            else if (CrossPlatformInputManager.GetButtonUp("Fire1"))
+            else if (ManagerClass.Instance.GetFixedButtonUp("Fire1"))
             {
                 if (other.GetComponent<Player>().current_subWeapon_item != null)
                 {

@@ -34,5 +34,13 @@ public class Npc : MonoBehaviour
             updateCurrentItem(other);
         }
     }
+
+    void OnTriggerExit(Collider other)
+    {
+        if (other.gameObject.tag == "Player")
+        {
+            ManagerClass.Instance.playerUi.GetComponent<UI>().action_ui.SetActive(false);
+        }
+    }
    
 }

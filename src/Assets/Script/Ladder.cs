@@ -43,7 +43,7 @@ public class Ladder : MonoBehaviour
 					}
 				}
 					
-				if (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown ("Jump")) {
+				if (ManagerClass.Instance.GetFixedButtonDown ("Jump")) {
 					other.GetComponent<Rigidbody>().isKinematic = false;
 					other.GetComponent<Animator> ().SetBool ("climb", false);
 				} 

@@ -26,7 +26,8 @@ public class MainStatue : MonoBehaviour {
         Debug.Log("mainstatue damage");
         if (current_hp > 0) {
             current_hp--;
-        } else {
+        }
+        if (current_hp <= 0 && !isDie) {
             isDie = true;
 
             if (DeadStatueList.Count > 0)

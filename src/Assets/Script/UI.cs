@@ -749,11 +749,14 @@ public class UI : MonoBehaviour
         }
     }
 
+    private Coroutine fade; // 지금 진행 중인 페이드
+
     public void FadeInEffect(Color color, float time,float time2)
     {
 
-        StopAllCoroutines();
-        StartCoroutine(FadeIn(color, time,time2));
+        if (fade != null)
+            StopCoroutine(fade);
+        fade = StartCoroutine(FadeIn(color, time,time2));
         
     }
 
@@ -788,13 +791,14 @@ public class UI : MonoBehaviour
     }
     public void FadeOutEffect(Color color, float time,float time2)
     {
-        StopAllCoroutines();
-        StartCoroutine(FadeOut(color, time,time2));
+        if (fade != null)
+            StopCoroutine(fade);
+        fade = StartCoroutine(FadeOut(color, time,time2));
     }
     public void FadeOutEffect2(Color color, float time,float time2)
     {
 
-        StartCoroutine(FadeOut(color, time,time2));
+        fade = StartCoroutine(FadeOut(color, time,time2));
     }
 
     IEnumerator FadeOut(Color color, float time,float time2)

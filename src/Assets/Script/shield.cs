@@ -33,7 +33,7 @@ public class Shield : Item {
         {
             if (w.coll_obj)
             {
-                float angle = Vector3.Angle(GetComponentInParent<ThirdPersonCharacter>().gameObject.transform.forward *-1, w.hitPosition- GetComponentInParent<ThirdPersonCharacter>().gameObject.transform.position);
+                float angle = Vector3.Angle(GetComponentInParent<ThirdPersonCharacter>().gameObject.transform.forward, w.hitPosition- GetComponentInParent<ThirdPersonCharacter>().gameObject.transform.position);
                 if (Mathf.Abs(angle) < 90)
                 {
                     isblocks = true;

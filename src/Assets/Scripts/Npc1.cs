@@ -399,7 +399,7 @@ public class Npc1 : MonoBehaviour
                     
                 }
 
-                if (CrossPlatformInputManager.GetButtonUp("Fire3"))
+                if (ManagerClass.Instance.GetFixedButtonUp("Fire3"))
                 {
                     Debug.Log("gorunded x");
                     ManagerClass.Instance.playerUi.GetComponent<UI>().SkillUi.GetComponent<SkillMenu>().skill2.ClearSkill();
@@ -559,7 +559,7 @@ public class Npc1 : MonoBehaviour
         float speed2 = speed * Time.deltaTime;
         Vector3 new_tar = Vector3.RotateTowards(transform.forward, -tar, speed2, 0.0f);
         Quaternion quanternion = Quaternion.LookRotation(new_tar);
-        transform.rotation = new Quaternion(transform.rotation.x, quanternion.y, transform.rotation.z, quanternion.w);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, quanternion.eulerAngles.y, transform.eulerAngles.z);
     }
     public void Dead()
     {

@@ -37,7 +37,7 @@ public class Npc2 : MonoBehaviour
             accelerate(d);
             move(holdTr);
 
-            if(CrossPlatformInputManager.GetButtonUp("Fire2") && player.GetComponent<ThirdPersonCharacter>().m_IsGrounded)
+            if(ManagerClass.Instance.GetFixedButtonUp("Fire2") && player.GetComponent<ThirdPersonCharacter>().m_IsGrounded)
             {
                 wing_anim.SetBool("standFly", false);
                 Hold(null);
@@ -170,7 +170,7 @@ public class Npc2 : MonoBehaviour
         }
         if (other.gameObject.tag == "Player")
         {
-            if (CrossPlatformInputManager.GetButtonUp("Fire1"))
+            if (ManagerClass.Instance.GetFixedButtonUp("Fire1"))
             {
                 if (anim.GetCurrentAnimatorStateInfo(0).IsName("stand"))
                 {

@@ -35,6 +35,13 @@ public class Npc3 : MonoBehaviour
             updateCurrentItem(other);
         }
     }
+    void OnTriggerExit(Collider other)
+    {
+        if (other.gameObject.tag == "Player")
+        {
+            ManagerClass.Instance.playerUi.GetComponent<UI>().action_ui.SetActive(false);
+        }
+    }
     void updateCurrentItem(Collider other)
     {
         ManagerClass.Instance.playerUi.GetComponent<UI>().action_ui.SetActive(true);

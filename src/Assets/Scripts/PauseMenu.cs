@@ -56,7 +56,7 @@ public class PauseMenu : MonoBehaviour
         float h = CrossPlatformInputManager.GetAxisRaw("Horizontal");
         float v = CrossPlatformInputManager.GetAxisRaw("Vertical");
 
-        menu_time += Time.fixedUnscaledDeltaTime * 1.5f;
+        menu_time += Time.unscaledDeltaTime * 1.5f;
         if (menu_time > 0.5f)
         {
             if (v < 0 && menu_index < menu_list.Length - 1)

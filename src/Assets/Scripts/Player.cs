@@ -153,7 +153,7 @@ public class Player : MonoBehaviour
 
         if (current_fear / max_fear > 0.8f)
         {
-            float a = Random.Range(0, 100);
+            float a = Random.Range(0f, 100f);
             if (a < 5f * Time.deltaTime)
             {
                 m_Animator.SetTrigger("fear");
@@ -293,10 +293,14 @@ public class Player : MonoBehaviour
             current_hp = max_hp;
     }
 
+    private Coroutine weaponPropertyRoutine; // 지금 시간이 흐르는 무기 속성
+
     public void SetWeaponProperty(SubItem p)
     {
         current_rightHand_weapon.SetWeaponProperty(Weapon.WeaponProperty.none, 0);
-        obj.GetComponent<ThirdPersonCharacter>().StartCoroutine(OnWeaponProperty(p));
+        if (weaponPropertyRoutine != null)
+            obj.GetComponent<ThirdPersonCharacter>().StopCoroutine(weaponPropertyRoutine);
+        weaponPropertyRoutine = obj.GetComponent<ThirdPersonCharacter>().StartCoroutine(OnWeaponProperty(p));
     }
 
     private IEnumerator OnWeaponProperty(SubItem p)

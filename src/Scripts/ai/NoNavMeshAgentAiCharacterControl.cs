@@ -43,7 +43,7 @@ public class NoNavMeshAgentAiCharacterControl : MonoBehaviour
 
         // Calculate a rotation a step closer to the target and applies rotation to this object
         Quaternion finalDir = Quaternion.LookRotation(newDir);
-        transform.rotation = new Quaternion(transform.rotation.x, finalDir.y, transform.rotation.z, finalDir.w);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, finalDir.eulerAngles.y, transform.eulerAngles.z);
 
         
     }

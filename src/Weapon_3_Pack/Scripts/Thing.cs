@@ -49,6 +49,8 @@ public class Thing : MonoBehaviour
 
     public void DeductPoints(Weapon w)
     {
+        if (durability < 0)
+            return; // 이미 부서져 폭발을 기다린다
         w.WeaponDurability(10);
 
 

@@ -12,6 +12,7 @@ public class CreepDoctor : MonoBehaviour
     public Transform telePort2;
     public float delayTime;
     private float time;
+    private bool ready; // 이번 소환 주기의 준비 효과를 시작했는지
     public GameObject effectObject;
     public GameObject ready_effectObject;
 
@@ -98,6 +99,7 @@ public class CreepDoctor : MonoBehaviour
                 }
                 SummonPlayer();
                 time = 0;
+                ready = false;
             }
             else
             {
@@ -119,8 +121,9 @@ public class CreepDoctor : MonoBehaviour
                         }
                     }
                 }
-                if (delayTime - time < 5f)
+                if (delayTime - time < 5f && !ready)
                 {
+                    ready = true;
                     StartCoroutine(ReadyEffect());
                 }
             }

@@ -58,6 +58,17 @@ public class ThirdPersonUserControl : MonoBehaviour
                 m_Cam = Camera.main.transform;
         }
 
+        // 버튼은 프레임마다 읽는다 (물리 스텝이 없는 프레임에도). 시간이 멈춘 동안은 읽지 않는다
+        if (Time.timeScale > 0)
+        {
+            bool x = CrossPlatformInputManager.GetButtonDown("Fire1"); // 무기 기본 Attack
+            bool c = CrossPlatformInputManager.GetButtonDown("Fire2"); // 회피
+            bool z = CrossPlatformInputManager.GetButtonDown("Fire3"); // 무기 버리기
+            if (!m_Jump)
+                m_Jump = CrossPlatformInputManager.GetButtonDown("Jump");
+            if (actionEnable)
+                Action(x,c,z);
+        }
     }
 
 
@@ -68,19 +79,11 @@ public class ThirdPersonUserControl : MonoBehaviour
 
         float h = CrossPlatformInputManager.GetAxis("Horizontal");
         float v = CrossPlatformInputManager.GetAxis("Vertical");
-        bool x = CrossPlatformInputManager.GetButtonDown("Fire1"); // 무기 기본 Attack
-        bool c = CrossPlatformInputManager.GetButtonDown("Fire2"); // 회피
-        bool z = CrossPlatformInputManager.GetButtonDown("Fire3"); // 무기 버리기
-        if (!m_Jump)
-            m_Jump = CrossPlatformInputManager.GetButtonDown("Jump");
 
         if (!actionEnable)
         {
             h = 0;
             v = 0;
-            x = false;
-            c = false;
-            z = false;
             m_Jump = false;
         }
         if (ManagerClass.Instance.playerUi.GetComponent<UI>().cam.GetComponent<SmoothFollow>().gunCam)
@@ -116,11 +119,6 @@ public class ThirdPersonUserControl : MonoBehaviour
         m_Character.Move(m_Move, running, m_Jump);
 
 
-
-        if (actionEnable)
-            Action(x,c,z);
-
-      
 
         m_Jump = false;
 
@@ -689,12 +687,12 @@ public class ThirdPersonUserControl : MonoBehaviour
         float maxRadiansDelta = speed * Time.deltaTime;
 
         // maxRadiansDelta만큼 회전했을때의 전방 단위벡터.
-        Vector3 newForward = Vector3.RotateTowards(transform.forward, -targetDir, maxRadiansDelta, 0.0f);
+        Vector3 newForward = Vector3.RotateTowards(transform.forward, targetDir, maxRadiansDelta, 0.0f);
 
         // 위 전방 벡터를 타겟의 월드 좌표계로 변환 후 쿼터니언으로 변환.
         Quaternion newRotation = Quaternion.LookRotation(newForward);
 
         // 타겟의 y축 회전값을 변환한 쿼터니언에 적용. 
-        transform.rotation = new Quaternion(transform.rotation.x, newRotation.y, transform.rotation.z, newRotation.w);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, newRotation.eulerAngles.y, transform.eulerAngles.z);
     }
 }

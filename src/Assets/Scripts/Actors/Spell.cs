@@ -200,7 +200,7 @@ public class Spell : Item
                             newBullet.transform.Rotate(0, player.transform.eulerAngles.y + 180, 0);
 
                             Vector3 targetDir = frontSight - newBullet.transform.position;
-                            targetDir += new Vector3(i * 0.1f,0, i * 0.1f);
+                            targetDir += new Vector3((i + 0.5f) * 0.1f,0, (i + 0.5f) * 0.1f);
                             Vector3 newDir = Vector3.RotateTowards(newBullet.transform.forward, targetDir, 100, 0);
                             Quaternion tmpRotation = Quaternion.LookRotation(newDir);
                             newBullet.transform.rotation = new Quaternion(tmpRotation.x, tmpRotation.y, tmpRotation.z, tmpRotation.w);

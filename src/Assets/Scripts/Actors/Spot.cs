@@ -90,7 +90,8 @@ public class Spot : MonoBehaviour
     }   
     public void ResetSpot()
     {
-        on = false; Destroy(instance_effect);
+        on = false; if (instance_effect) Destroy(instance_effect.gameObject);
+        StopAllCoroutines();
 
         foreach (GameObject obj in destructionObjList)
         {
@@ -137,7 +138,7 @@ public class Spot : MonoBehaviour
                 switch (spotStyle)
                 {
                     case SpotStyle.girl_point:
-                        if (UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonUp("Fire5"))
+                        if (ManagerClass.Instance.GetFixedButtonUp("Fire5"))
                         {
                             ManagerClass.Instance.currentGameInfo.currentMap.instance_girlNpc.transform.position = transform.position + new Vector3(0, 5, 0);
                             ManagerClass.Instance.currentGameInfo.currentMap.instance_girlNpc.MovePosition = transform.position + new Vector3(0, 5, 0);

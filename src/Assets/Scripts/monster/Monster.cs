@@ -74,6 +74,7 @@ public class Monster : MonoBehaviour
     public bool isFirstStrike = true;
     bool healthBarOn;
     GameObject hp_bar;
+    GameObject revival_bar;
     public int initial_motion;
 
     private void Awake()
@@ -118,13 +119,14 @@ public class Monster : MonoBehaviour
 
     private void OnEnable()
     {
-        if (!isDie){ Start(); }
+        if (!isDie && monsterTr){ Start(); } // 처음 켜질 때는 Unity가 Start를 부른다
     }
 
 
     public void OnDisable()
     {
         Destroy(hp_bar);
+        Destroy(revival_bar);
     }
 
 
@@ -296,7 +298,7 @@ public class Monster : MonoBehaviour
     IEnumerator RevivalBar(float time)
     {
         Vector3 tmp_V = Camera.main.WorldToScreenPoint(transform.position);
-        GameObject bar = Instantiate(ManagerClass.Instance.playerUi.GetComponent<UI>().revival_bar_monster);
+        GameObject bar = revival_bar = Instantiate(ManagerClass.Instance.playerUi.GetComponent<UI>().revival_bar_monster);
         bar.gameObject.transform.SetParent(ManagerClass.Instance.playerUi.transform);
         bar.gameObject.transform.position = tmp_V + new Vector3(0f, 15, 0f);
 
@@ -361,7 +363,7 @@ public class Monster : MonoBehaviour
         for (int i = 0; i < 20; i++)
         {
             monsterState = MonsterState.wait;
-            if (current_hp / max_hp < UnityEngine.Random.Range(-20f, 20f) / 100f)
+            if (!isDie && current_hp / max_hp < UnityEngine.Random.Range(-20f, 20f) / 100f)
             {
                 StartCoroutine(dead());
                 isDie = true;
@@ -523,7 +525,7 @@ public class Monster : MonoBehaviour
             {
 
                 current_hp -= tmp_damage;
-                if (w.player)
+                if (w.player && w.player != gameObject) //やけどや毒は攻撃者ではない
                 {
                     if (w.player.GetComponent<Player>())
                     {
@@ -581,13 +583,21 @@ public class Monster : MonoBehaviour
         isFirstStrike = true;
         if (UnityEngine.Random.Range(0f, 1f) < runaway_probability)
         {
-            monsterState = MonsterState.runaway;
+            StartCoroutine(RunawayTime());
         }
         //攻撃を食らったら攻撃者へ振り向く
         if (UnityEngine.Random.Range(0f, 10f) < 5f)
         {
             Turn(100, target);
         }
+    }
+
+    IEnumerator RunawayTime()
+    {
+        monsterState = MonsterState.runaway;
+        yield return new WaitForSeconds(5);
+        if (monsterState == MonsterState.runaway)
+            monsterState = MonsterState.idle;
     }
 
     public float runaway_probability = 0.5f;
@@ -610,33 +620,36 @@ public class Monster : MonoBehaviour
 
     IEnumerator dead()
     {
-        GameObject tmp_obj = Instantiate(current_weapon);
-        if (tmp_obj.gameObject.GetComponent<Weapon>())
+        if (current_weapon)
         {
-            Destroy(tmp_obj.gameObject.GetComponent<Weapon>());
-        }
+            GameObject tmp_obj = Instantiate(current_weapon);
+            if (tmp_obj.gameObject.GetComponent<Weapon>())
+            {
+                Destroy(tmp_obj.gameObject.GetComponent<Weapon>());
+            }
 
-        tmp_obj.transform.position = current_weapon.transform.position;
-        tmp_obj.transform.localScale = current_weapon.transform.lossyScale;
-        if (tmp_obj.GetComponent<Rigidbody>())
-        {
+            tmp_obj.transform.position = current_weapon.transform.position;
+            tmp_obj.transform.localScale = current_weapon.transform.lossyScale;
+            if (tmp_obj.GetComponent<Rigidbody>())
+            {
+            }
+            else
+            {
+                tmp_obj.AddComponent<Rigidbody>();
+            }
+            tmp_obj.GetComponent<Rigidbody>().isKinematic = false;
+            tmp_obj.GetComponent<Rigidbody>().useGravity = true;
+            if (tmp_obj.GetComponent<BoxCollider>())
+            {
+                tmp_obj.GetComponent<BoxCollider>().isTrigger = false;
+            }
+            else
+            {
+                tmp_obj.AddComponent<BoxCollider>().isTrigger = false;
+            }
+            current_weapon.SetActive(false);
+            tmp_obj.tag = "fragileGoodsEffect";
         }
-        else
-        {
-            tmp_obj.AddComponent<Rigidbody>();
-        }
-        tmp_obj.GetComponent<Rigidbody>().isKinematic = false;
-        tmp_obj.GetComponent<Rigidbody>().useGravity = true;
-        if (tmp_obj.GetComponent<BoxCollider>())
-        {
-            tmp_obj.GetComponent<BoxCollider>().isTrigger = false;
-        }
-        else
-        {
-            tmp_obj.AddComponent<BoxCollider>().isTrigger = false;
-        }
-        current_weapon.SetActive(false);
-        tmp_obj.tag = "fragileGoodsEffect";
 
 
         yield return new WaitForSeconds(0.1f);
@@ -686,15 +699,16 @@ public class Monster : MonoBehaviour
     IEnumerator OnWeaponProperty(SubItem p)
     {
         yield return new WaitForSeconds(0.5f);
-        if (current_weapon.GetComponent<Weapon>())
+        Weapon buffed = current_weapon.GetComponent<Weapon>(); //属性を付けた武器
+        if (buffed)
         {
-            current_weapon.GetComponent<Weapon>().SetWeaponProperty(p.weaponProperty, p.weaponProperty_damage);
+            buffed.SetWeaponProperty(p.weaponProperty, p.weaponProperty_damage);
 
         }
         yield return new WaitForSeconds(p.weaponProperty_time);
-        if(weapon.GetComponent<Weapon>().weaponProperty != Weapon.WeaponProperty.none)
+        if(buffed && buffed.weaponProperty != Weapon.WeaponProperty.none)
         {
-            weapon.GetComponent<Weapon>().SetWeaponProperty(Weapon.WeaponProperty.none, 0);
+            buffed.SetWeaponProperty(Weapon.WeaponProperty.none, 0);
 
         }
     }
@@ -725,6 +739,7 @@ public class Monster : MonoBehaviour
             else if (monsterState == MonsterState.runaway)
             {
                 monsterState = MonsterState.runaway;
+                AiCharacter.target = monsterTr.position * 2 - playerTr; //プレイヤーから逃げる
             }
             else if (UnityEngine.Random.Range(0f, 1f) < 0.025 && (current_hp / max_hp) < 0.5)
             {
@@ -1011,9 +1026,9 @@ public class Monster : MonoBehaviour
 
         // 回転情報を反映
         Quaternion q = Quaternion.LookRotation(newDir);
-        transform.rotation = new Quaternion(
-            transform.rotation.x, q.y,
-            transform.rotation.z, q.w);
+        transform.rotation = Quaternion.Euler(
+            transform.eulerAngles.x, q.eulerAngles.y,
+            transform.eulerAngles.z);
     }
     public void HeadMove(Transform tr)
     {

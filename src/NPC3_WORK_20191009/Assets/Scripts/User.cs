@@ -83,20 +83,15 @@ public class User : MonoBehaviour
         
     }
 
-    public bool removePlayCharacter(Item item)
+    public bool removePlayCharacter(Player character)
     {
         bool delItem = false;
-        foreach (Item i in userItemList)
+        foreach (Player i in playCharacter_list)
         {
-            if (i.name == item.name)
+            if (i.name == character.name)
             {
                 delItem = true;
-                i.count--;
-                if (i.count < 1)
-                {
-                    userItemList.Remove(i);
-                    Destroy(i.gameObject);
-                }
+                playCharacter_list.Remove(i);
                 break;
             }
         }

@@ -131,6 +131,8 @@ public class Weapon : Item
     {
         weaponProperty = wp;
         weaponProperty_damage = damage;
+        if (current_weaponProperty_effect && wp != WeaponProperty.none)
+            Destroy(current_weaponProperty_effect.gameObject);
         switch (wp)
         {
             case WeaponProperty.none:
@@ -264,10 +266,10 @@ public class Weapon : Item
             Destroy(instance_chargeEffect.gameObject);
         }
 
-        StartCoroutine(weaponArtsEffect(arts_effect_time));
         damage = arts_attack_damage;
             if (player.GetComponent<Monster>() != null || player.GetComponent<Player>().consumeStamina(arts_stamina))
         {
+            StartCoroutine(weaponArtsEffect(arts_effect_time));
             anim.SetInteger("Attack", anim_arts_attack);
             if (ExplosionAttackEnable && explosion_attack_Effect != null)
             {
@@ -423,8 +425,15 @@ public class Weapon : Item
 
                 if (current_state.IsTag("arts"))
                 {
+                    AttackStyle style = attackStyle;
                     attackStyle = AttackStyle.collision;
                     parent_obj.gameObject.SendMessage("DeductPoints", this, SendMessageOptions.DontRequireReceiver);
+                    attackStyle = style;
+                }
+
+                if (player.tag == "Player")
+                {
+                    damage -= player.GetComponent<Player>().extraDamage; // 타격마다 한 번만 더한다
                 }
             }
         }

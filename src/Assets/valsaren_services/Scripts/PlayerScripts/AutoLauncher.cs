@@ -13,6 +13,11 @@ public class AutoLauncher : MonoBehaviour
         StartCoroutine(shot());
     }
 
+    void OnDisable()
+    {
+        StopAllCoroutines();
+    }
+
     IEnumerator shot()
     {
         while (true)

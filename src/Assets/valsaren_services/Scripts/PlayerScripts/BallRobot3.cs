@@ -176,7 +176,7 @@ public class BallRobot3 : MonoBehaviour {
 		if (current_hp > damage)
 		{
 			current_hp -= damage;
-			if (robotState != RobotState.runaway)
+			if (robotState != RobotState.runaway && !playerHang)
 			{
 				StartCoroutine(RunawayTime());
 			}

@@ -167,7 +167,11 @@ public class BallRobot4 : MonoBehaviour {
 		if (current_hp > damage)
 		{
 			current_hp -= damage;
-			if (robotState != RobotState.runaway)
+			if (robotState == RobotState.playerCapture)
+			{
+				Release();
+			}
+			else if (robotState != RobotState.runaway)
 			{
 				StartCoroutine(RunawayTime());
 			}

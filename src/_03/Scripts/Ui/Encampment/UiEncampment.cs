@@ -104,6 +104,8 @@ public class UiEncampment : MonoBehaviour
 
     public void ItemUse()
     {
+        if (ItemIndex < 0 || ItemIndex >= player.itemList.Count)
+            return;
         SubItem i = player.itemList[ItemIndex];
         if (i.count > 0)
             i.Use(player);
@@ -126,7 +128,7 @@ public class UiEncampment : MonoBehaviour
         float step = speed * Time.deltaTime;
         Vector3 newDir = Vector3.RotateTowards(obj.forward, -dSpeed, step, 0.0F);
         Quaternion rot2 = Quaternion.LookRotation(newDir);
-        obj.rotation = new Quaternion(obj.rotation.x, rot2.y, obj.rotation.z, rot2.w);
+        obj.rotation = Quaternion.Euler(obj.eulerAngles.x, rot2.eulerAngles.y, obj.eulerAngles.z);
     }
 
 
@@ -174,6 +176,8 @@ public class UiEncampment : MonoBehaviour
 
     public void createItem()
     {
+        if (selectItem == null)
+            return;
         int check = 0;
         foreach (Item own_i in ManagerClass.Instance.GetComponent<User>().userItemList)
         {

@@ -93,7 +93,8 @@ public class UiHunters : MonoBehaviour
     public void Cure()
     {
         //add gold
-        ManagerClass.Instance.GetComponent<User>().addPoint(selectCharacter.point);
+        if (ManagerClass.Instance.GetComponent<User>().removePlayCharacter(selectCharacter))
+            ManagerClass.Instance.GetComponent<User>().addPoint(selectCharacter.point);
         MyHuntersMenu();
     }
 
