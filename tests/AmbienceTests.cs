@@ -144,12 +144,14 @@ public class AmbienceTests : Game
         bird.gameObject.AddComponent<Animator>();
         bird.flyRouteObj = Scenes.Child("route", null);
         bird.flyRoute.Add(Scenes.Child("p1", bird.flyRouteObj.transform, new Vector3(8, 3, -10)).transform);
-        bird.loop = true;
+        bird.flyRoute.Add(Scenes.Child("p2", bird.flyRouteObj.transform, new Vector3(8, 3, -7)).transform);
+        bird.holdEnable = true; // with nothing to hold at the start it flies its route
         bird.isFly = true;
         bird.gameObject.SetActive(true);
+        Assert.True(RunUntil(() => Vector3.Distance(bird.transform.position, new Vector3(8, 3, -10)) < 0.2f, 2)); // each point in turn
         Run(2);
         Assert.InRange(Vector3.Distance(butterfly.transform.position, butterfly.defPos), 0.01f, 4f);
-        Assert.InRange(Vector3.Distance(bird.transform.position, new Vector3(8, 3, -10)), 0, 0.2f);
+        Assert.InRange(Vector3.Distance(bird.transform.position, new Vector3(8, 3, -7)), 0, 0.2f); // once round, no loop
         var flock = Make<BirdEffect>("flock", new Vector3(0, 20, 0));
         var sparrow = Scenes.Prefab("sparrow");
         sparrow.AddComponent<Animator>();

@@ -46,6 +46,8 @@ public class CompanionTests : Game
         Girl.MovePosition = Girl.save_pos = Girl.transform.position;
         Run(0.2f);
         Press("Fire3");
+        Assert.Equal(1, ThePlayer.transform.forward.magnitude, 3);
+        Assert.True(ThePlayer.transform.forward.z < -0.99f); // turned to her
         Run(0.6f);
         Assert.Contains(Hud.reactionSound, a => a.isPlaying);
         Assert.Equal(ThePlayer.transform.position + new Vector3(0, 3, 0), Girl.MovePosition);

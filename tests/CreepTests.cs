@@ -68,12 +68,15 @@ public class CreepTests : Game
         doctor.telePort = Scenes.Child("telePort", null, new Vector3(30, 0, 30)).transform;
         foreach (var name in new[] { "effectObject", "ready_effectObject", "ufo_summon_off", "ufo_summon_on", "ufo_summon_on_effect" })
             typeof(CreepDoctor).GetField(name).SetValue(doctor, Scenes.Child(name, doctor.transform));
+        Hud.teleportSound.clip = new AudioClip { length = 0.5f };
         doctor.gameObject.SetActive(true);
         Run(4);
         Assert.True(doctor.ready_effectObject.activeSelf);
         Assert.True(Hud.summonPlayerSound.isPlaying);
         Assert.True(RunUntil(() => ThePlayer.transform.position.x > 20, 5));
         Assert.True(doctor.ufo_summon_on.activeSelf);
+        Run(2);
+        Assert.False(Hud.teleportSound.isPlaying); // one ready effect a cycle, one teleport sound
     }
 
     CreepOriginal Original()

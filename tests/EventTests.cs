@@ -34,6 +34,8 @@ public class EventTests : Game
         Assert.True(Girl.anim.GetCurrentAnimatorStateInfo(0).IsName("pray"));
         Assert.NotNull(transformSpot.instance_effect);
         transformSpot.ResetSpot();
+        Run(0.02f);
+        Assert.Null(GameObject.Find("spotEffect(Clone)"));
         Assert.False(transformSpot.on);
         Assert.Equal(Vector3.zero, mover.newPos);
 
@@ -290,13 +292,15 @@ public class EventTests : Game
         var motion = Scenes.Child("motion", null).AddComponent<MotionInfo>();
         motion.target = actor.gameObject;
         motion.newPos = Scenes.Child("spot", null, new Vector3(5, 0, 5)).transform;
-        motion.lookAtTr = ThePlayer.transform;
+        motion.lookAtTr = Scenes.Child("balcony", null, new Vector3(0, 6, 5)).transform;
         motion.runSpeed = 1;
         motion.play_anim = "Wave";
         motion.PlayMotion();
         Assert.True(RunUntil(() => actor.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Wave"), 10));
         Assert.InRange(Vector3.Distance(actor.transform.position, motion.newPos.position), 0, 1.2f);
         Assert.False(actor.GetComponent<NoNavMeshAgentAiCharacterControl>().control);
+        Assert.Equal(1, actor.transform.forward.magnitude, 3); // turned about its upright axis only
+        Assert.Equal(0, actor.transform.forward.y, 3);
 
         var girlMotion = Scenes.Child("girlMotion", null).AddComponent<MotionInfo>();
         girlMotion.target = Girl.gameObject;

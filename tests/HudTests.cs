@@ -114,6 +114,7 @@ public class HudTests : Game
         Hud.uiPickItemEffect("key");
         Run(0.2f);
         Assert.Equal("Take key", GameObject.Find("pickItem(Clone)").GetComponent<Text>().text);
+        Hud.FadeInEffect(Color.black, 0.1f, 0); // a fade leaves the other effects running
         Hud.CreateDamageTextEffecct(12, ThePlayer.transform.position);
         Hud.CreateStateText("Noise", ThePlayer.transform.position);
         Run(0.1f);
@@ -198,6 +199,9 @@ public class HudTests : Game
         var far = PlayCamAt(new Vector3(0, 0, 30));
         CurrentMap.playCamList = new[] { near, far };
         CurrentMap.onPlayCam = true;
+        CurrentMap.CallGirlNpcCam(); // before any play camera is chosen: a second on her, then back
+        Run(1.1f);
+        Assert.True(CurrentMap.onPlayCam);
         Run(0.1f);
         Assert.InRange(Vector3.Distance(near.camPos.position, Hud.cam.transform.position), 0, 0.01f); // set there at once
         Assert.True(Cam.Player == near.camPos && Cam.target == near.camTarget);

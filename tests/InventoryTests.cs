@@ -98,6 +98,8 @@ public class InventoryTests : Game
         User.addPlayCharacter(a);
         User.addPlayCharacter(b); // same name
         Assert.Single(User.PlayCharacter_list);
+        Assert.True(User.removePlayCharacter(b));
+        Assert.Empty(User.PlayCharacter_list);
 
         var quest = Scenes.Child("quest", null).AddComponent<Quest>();
         quest.rewardItem = Scenes.Prefab("medal").AddComponent<Item>();
@@ -167,6 +169,9 @@ public class InventoryTests : Game
         Click(hunters.MyHumtersScrollBarList.GetComponent<ScrollableList>(), 0);
         hunters.Cure();
         Assert.Equal(120, User.getPoint());
+        Assert.Empty(User.PlayCharacter_list);
+        hunters.Cure(); // gone already: no more gold
+        Assert.Equal(120, User.getPoint());
     }
 
     [Fact]
@@ -231,5 +236,10 @@ public class InventoryTests : Game
         camp.createItem();
         Assert.Contains(User.UserItemList, i => i.name == "torch");
         Assert.DoesNotContain(User.UserItemList, i => i.name == "wood" || i.name == "oil");
+        Run(0.2f);
+        camp.createItem(); // again, with the menu's choice reset: nothing made
+        ThePlayer.itemList.Clear();
+        camp.ItemUse(); // nothing to use
+        Assert.Single(User.UserItemList, i => i.name == "torch");
     }
 }

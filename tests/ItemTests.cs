@@ -71,17 +71,36 @@ public class ItemTests : Game
     public void AWeaponPropertyLastsItsTime()
     {
         var weapon = ThePlayer.current_rightHand_weapon;
+        weapon.gameObject.SetActive(true); // in hand, its flame shows
         weapon.weaponProperty_Effect_fire = Scenes.Effect("fire");
         var oil = Item("oil", SubItem.PortionType.wepon_property);
         oil.weaponProperty = Weapon.WeaponProperty.fire;
         oil.weaponProperty_damage = 7;
         oil.weaponProperty_time = 2;
         Hud.ItemUse();
+        Run(0.3f);
+        Hud.ItemUse(); // again before the first takes: one flame, one timer
         Run(0.6f);
         Assert.Equal(Weapon.WeaponProperty.fire, weapon.weaponProperty);
         Assert.Equal(7, weapon.weaponProperty_damage);
-        Run(2);
+        Assert.Single(Object.FindObjectsOfType<ParticleSystem>(), p => p.name == "fire(Clone)");
+        Run(1.75f);
+        Assert.Equal(Weapon.WeaponProperty.fire, weapon.weaponProperty);
+        Run(0.3f);
         Assert.Equal(Weapon.WeaponProperty.none, weapon.weaponProperty);
+
+        // a monster's flame ends on the weapon that took it
+        var monster = Places.Monster(new Vector3(0, 0, 5));
+        monster.gameObject.SetActive(true);
+        Run(0.1f);
+        var claw = monster.current_weapon.GetComponent<Weapon>();
+        claw.weaponProperty_Effect_fire = weapon.weaponProperty_Effect_fire;
+        monster.weapon = null;
+        monster.SetWeaponProperty(oil);
+        Run(0.6f);
+        Assert.Equal(Weapon.WeaponProperty.fire, claw.weaponProperty);
+        Run(2);
+        Assert.Equal(Weapon.WeaponProperty.none, claw.weaponProperty);
     }
 
     [Fact]

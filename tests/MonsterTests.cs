@@ -75,6 +75,10 @@ public class MonsterTests : Game
         Assert.Equal(90, monster.current_hp);
         Run(0.5f);
         Assert.NotNull(GameObject.Find("hp_bar_monster(Clone)"));
+        Assert.True(RunUntil(() => monster.monsterState != Monster.MonsterState.runaway, 6)); // then it goes on
+        monster.DeductPoints(Places.Hit(0, Weapon.WeaponProperty.poison));
+        Run(0.6f);
+        Assert.NotEqual(Monster.MonsterState.runaway, monster.monsterState); // poison is no attacker to run from
     }
 
     [Fact]
@@ -139,6 +143,28 @@ public class MonsterTests : Game
         Assert.NotNull(GameObject.Find("dead(Clone)"));
         Assert.NotNull(monster.transform.Find("monsterdrop_item"));
         Assert.True(monster.GetComponent<RagDollManager>().on);
+    }
+
+    [Fact]
+    public void ACapturedMonsterDiesOnceAndOneWithoutAWeaponDiesToo()
+    {
+        var captured = Place(new Vector3(0, 0, 5));
+        captured.gameObject.SetActive(true);
+        var unarmed = Place(new Vector3(5, 0, 5));
+        unarmed.current_weapon = null;
+        unarmed.DeadText = "Gone";
+        unarmed.gameObject.SetActive(true);
+        Run(0.1f);
+        captured.current_hp = 1;
+        captured.DeductPoints(Places.Hit(0, Weapon.WeaponProperty.paralysis));
+        unarmed.DeductPoints(Hit(200));
+        Run(2.3f);
+        Assert.Contains(Object.FindObjectsOfType<Text>(), t => t.text == "Gone");
+        Assert.True(unarmed.GetComponent<RagDollManager>().on);
+        Run(10);
+        Assert.True(captured.isCapture);
+        Assert.Single(GameObject.FindGameObjectsWithTag("fragileGoodsEffect")); // its weapon dropped once
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

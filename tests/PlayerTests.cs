@@ -115,7 +115,14 @@ public class PlayerTests : Game
         Assert.InRange(ThePlayer.current_fear, 29, 31);
         ThePlayer.lookLight = false;
         ThePlayer.current_fear = 90;
-        Assert.True(RunUntil(() => ThePlayer.m_Animator.GetBool("fear"), 120));
+        int strikes = 0; // about 5% a second: a few in a minute
+        for (int i = 0; i < 3000; i++)
+        {
+            ThePlayer.m_Animator.ResetTrigger("fear");
+            Engine.Step();
+            if (ThePlayer.m_Animator.GetBool("fear")) strikes++;
+        }
+        Assert.InRange(strikes, 1, 10);
     }
 
     static Weapon InHand()
@@ -133,13 +140,18 @@ public class PlayerTests : Game
         var monster = Places.Monster(new Vector3(0, 0, 2));
         monster.gameObject.SetActive(true);
         Run(0.1f);
-        Press("Fire1");
+        TapBetweenSteps("Fire1");
         Assert.Equal(weapon.anim_attack, ThePlayer.m_Animator.GetInteger("Attack"));
         Assert.Equal(70, ThePlayer.current_stamina, 0);
         ThePlayer.m_Animator.Play("Attack1");
         Input.SetAxis("Vertical", 1);
         Assert.True(RunUntil(() => monster.current_hp < 100, 2));
         Assert.Equal(80, monster.current_hp);
+        // one swing meeting two of its colliders: the extra damage counts once a blow
+        ThePlayer.extraDamage = 5;
+        weapon.SendMessage("OnTriggerEnter", monster.GetComponent<Collider>());
+        weapon.SendMessage("OnTriggerEnter", monster.GetComponent<Collider>());
+        Assert.Equal(30, monster.current_hp);
     }
 
     [Fact]
@@ -166,6 +178,18 @@ public class PlayerTests : Game
         Assert.Equal(weapon.anim_arts_attack, ThePlayer.m_Animator.GetInteger("Attack"));
         Assert.InRange(ThePlayer.current_stamina, 40, 45); // 60 spent, resting since
         Assert.Null(GameObject.Find("weapon_charge_Effect(Clone)"));
+        // released on a frame without a physics step: the charge ends there, no arts follow
+        ThePlayer.m_Animator.SetInteger("Attack", 0);
+        ThePlayer.current_stamina = 100;
+        Input.SetButton("Fire4", true);
+        Run(0.5f);
+        Engine.frameTime = 0.005f;
+        Input.SetButton("Fire4", false);
+        Run(0.01f);
+        Engine.frameTime = 0.02f;
+        Run(1.5f);
+        Assert.Equal(-1, ThePlayer.m_Animator.GetFloat("charge"));
+        Assert.Equal(0, ThePlayer.m_Animator.GetInteger("Attack"));
     }
 
     [Fact]

@@ -144,6 +144,10 @@ public class RobotTests : Game
         Assert.False(ThePlayer.GetComponent<ThirdPersonUserControl>().actionEnable);
         Run(0.5f);
         Assert.Equal(robot.capturePoint.position, ThePlayer.transform.position);
+        robot.DeductPoints(Places.Hit(10)); // a hit makes it let go and run
+        Assert.Equal(BallRobot4.RobotState.runaway, robot.robotState);
+        Assert.True(ThePlayer.GetComponent<ThirdPersonUserControl>().actionEnable);
+        Assert.True(RunUntil(() => robot.robotState == BallRobot4.RobotState.playerCapture, 8));
         for (int i = 0; i < 200 && robot.robotState == BallRobot4.RobotState.playerCapture; i++) Press("Fire1");
         Assert.Equal(BallRobot4.RobotState.runaway, robot.robotState);
         Assert.True(ThePlayer.GetComponent<ThirdPersonUserControl>().actionEnable);
