@@ -119,7 +119,7 @@ public class Monster : MonoBehaviour
 
     private void OnEnable()
     {
-        if (!isDie && monsterTr){ Start(); } // 처음 켜질 때는 Unity가 Start를 부른다
+        if (!isDie && monsterTr){ Start(); } //初めて有効になる時はUnityがStartを呼ぶ
     }
 
 
