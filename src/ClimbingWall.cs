@@ -1,6 +1,5 @@
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
 
 public class ClimbingWall : MonoBehaviour {
 

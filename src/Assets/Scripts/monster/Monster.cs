@@ -298,7 +298,8 @@ public class Monster : MonoBehaviour
     IEnumerator RevivalBar(float time)
     {
         Vector3 tmp_V = Camera.main.WorldToScreenPoint(transform.position);
-        GameObject bar = revival_bar = Instantiate(ManagerClass.Instance.playerUi.GetComponent<UI>().revival_bar_monster);
+        GameObject bar = Instantiate(ManagerClass.Instance.playerUi.GetComponent<UI>().revival_bar_monster);
+        revival_bar = bar;
         bar.gameObject.transform.SetParent(ManagerClass.Instance.playerUi.transform);
         bar.gameObject.transform.position = tmp_V + new Vector3(0f, 15, 0f);
 
