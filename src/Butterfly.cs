@@ -58,8 +58,8 @@ public class Butterfly : MonoBehaviour{
     void move(Vector3 target, Vector3 turnTr)
     {
         float speed = fly_speed;
-        float maxDistanceDelta_ = speed * Time.deltaTime;
-        transform.position = Vector3.MoveTowards(transform.position, target, maxDistanceDelta_);
+        float maxDistanceDelta = speed * Time.deltaTime;
+        transform.position = Vector3.MoveTowards(transform.position, target, maxDistanceDelta);
         Turn(100, turnTr);
     }
 

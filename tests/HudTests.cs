@@ -115,7 +115,7 @@ public class HudTests : Game
         Run(0.2f);
         Assert.Equal("Take key", GameObject.Find("pickItem(Clone)").GetComponent<Text>().text);
         Hud.FadeInEffect(Color.black, 0.1f, 0); // a fade leaves the other effects running
-        Hud.CreateDamageTextEffecct(12, ThePlayer.transform.position);
+        Hud.CreateDamageTextEffect(12, ThePlayer.transform.position);
         Hud.CreateStateText("Noise", ThePlayer.transform.position);
         Run(0.1f);
         var texts = Object.FindObjectsOfType<Text>().Select(t => t.text).ToList();
@@ -224,7 +224,7 @@ public class HudTests : Game
         Hud.CreateDamageEffect2(ThePlayer.gameObject);
         Hud.CreateTimeMachineEffect(ThePlayer.gameObject);
         Hud.CreateSmoke(ThePlayer.gameObject);
-        Hud.CreateinvincibilityEffect(ThePlayer.gameObject, 0.5f);
+        Hud.CreateInvincibilityEffect(ThePlayer.gameObject, 0.5f);
         Run(0.1f);
         foreach (var name in new[] { "BurnEffect", "PoisonEffect", "NetEffect", "parryEffect", "damageEffect2", "timeEffect", "smokeEffect", "invincibilityEffect" })
             Assert.NotNull(GameObject.Find(name + "(Clone)"));

@@ -51,7 +51,7 @@ public class Skill1 : MonoBehaviour
         {
          Monster m  =  monster.GetComponent<Monster>();
          if(m.isRevivalEnable && m.isDie){
-            psEffec2t(m.transform.position);
+            psEffect2(m.transform.position);
 
              m.isRevivalEnable = false;
             m.Dead();
@@ -96,7 +96,7 @@ public class Skill1 : MonoBehaviour
 
 
     }
-     public void psEffec2t(Vector3 v){
+     public void psEffect2(Vector3 v){
          ParticleSystem ps= Instantiate(effect2);
          ps.transform.position = v;
          ps.GetComponent<MyParticle>().play_end_destory = true;

@@ -341,9 +341,9 @@ public class UI : MonoBehaviour
     {
         hunted_panel.SetActive(true);
         hunted_panel.GetComponent<Image>().color = new Color(0, 0, 0, 0);
-        StartCoroutine(HuntedEffec());
+        StartCoroutine(HuntedEffect());
     }
-    IEnumerator HuntedEffec()
+    IEnumerator HuntedEffect()
     {
         hunted_panel.SetActive(true);
         for (int i = 0; i < 9; i++)
@@ -365,9 +365,9 @@ public class UI : MonoBehaviour
     {
         capture_panel.SetActive(true);
         capture_panel.GetComponent<Image>().color = new Color(0, 0, 0, 0);
-        StartCoroutine(CaptureEffec());
+        StartCoroutine(CaptureEffect());
     }
-    IEnumerator CaptureEffec()
+    IEnumerator CaptureEffect()
     {
         capture_panel.SetActive(true);
         for (int i = 0; i < 9; i++)
@@ -543,9 +543,9 @@ public class UI : MonoBehaviour
         tmp_netEffect.transform.SetParent(obj.transform);
         tmp_netEffect.GetComponent<MyParticle>().play_end_destory = true;
     }
-    public void CreateDamageTextEffecct(float damage, Vector3 position)
+    public void CreateDamageTextEffect(float damage, Vector3 position)
     {
-        StartCoroutine(DamageTextEffecct(damage, position));
+        StartCoroutine(DamageTextEffect(damage, position));
     }
 
 
@@ -639,7 +639,7 @@ public class UI : MonoBehaviour
 
 
 
-    public void CreateinvincibilityEffect(GameObject obj, float time)//몬스터
+    public void CreateInvincibilityEffect(GameObject obj, float time)//몬스터
     {
         StartCoroutine(InvincibilityEffect(obj, time));
     }
@@ -657,7 +657,7 @@ public class UI : MonoBehaviour
 
     //데미지 텍스트, 몬스터 이펙트
 
-    IEnumerator DamageTextEffecct(float damage, Vector3 position)
+    IEnumerator DamageTextEffect(float damage, Vector3 position)
     {
 
         Vector3 tmp_V = Camera.main.WorldToScreenPoint(position);
@@ -690,7 +690,7 @@ public class UI : MonoBehaviour
 
     }
 
-    IEnumerator stainEffecct(Material stain_material, float time, GameObject obj)
+    IEnumerator stainEffect(Material stain_material, float time, GameObject obj)
     {
 
         foreach (var r in obj.GetComponentsInChildren<Renderer>())/////렌더러 수정
@@ -829,9 +829,9 @@ public class UI : MonoBehaviour
     }
     public void SlowMotion(float time)
     {
-        StartCoroutine(SlowMotionTIme(time));
+        StartCoroutine(SlowMotionTime(time));
     }
-    IEnumerator SlowMotionTIme(float time)
+    IEnumerator SlowMotionTime(float time)
     {
         Time.timeScale= 0.05f;
         yield return new WaitForSeconds(time*0.1f);

@@ -558,8 +558,8 @@ public class Npc1 : MonoBehaviour
         Vector3 tar = target - transform.position;
         float speed2 = speed * Time.deltaTime;
         Vector3 new_tar = Vector3.RotateTowards(transform.forward, -tar, speed2, 0.0f);
-        Quaternion quanternion = Quaternion.LookRotation(new_tar);
-        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, quanternion.eulerAngles.y, transform.eulerAngles.z);
+        Quaternion quaternion = Quaternion.LookRotation(new_tar);
+        transform.rotation = Quaternion.Euler(transform.eulerAngles.x, quaternion.eulerAngles.y, transform.eulerAngles.z);
     }
     public void Dead()
     {

@@ -184,7 +184,7 @@ public class Npc2 : MonoBehaviour
         Vector3 tar = target - transform.position;
         float speed2 = speed * Time.deltaTime;
         Vector3 new_tar = Vector3.RotateTowards(transform.forward, -tar, speed2, 0.0f);
-        Quaternion quanternion = Quaternion.LookRotation(new_tar);
-        transform.rotation = quanternion;
+        Quaternion quaternion = Quaternion.LookRotation(new_tar);
+        transform.rotation = quaternion;
     }
 }

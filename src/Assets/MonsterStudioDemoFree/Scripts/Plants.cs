@@ -9,12 +9,12 @@ public class Plants : MonoBehaviour
     public Vector3 min_scale, max_scale;
     public float size;
     public Vector3 min_wind_force, max_wind_force;
-    private List<GameObject> newOjbectList;
+    private List<GameObject> newObjectList;
 
     // Start is called before the first frame update
     private void Start()
     {
-        newOjbectList = new List<GameObject>();
+        newObjectList = new List<GameObject>();
 
         for (var i = 0; i < density; i++)
         {
@@ -29,7 +29,7 @@ public class Plants : MonoBehaviour
             var y = Random.Range(-size, size);
             plants.transform.position = transform.position + new Vector3(x, 0, y);
 
-            newOjbectList.Add(plants);
+            newObjectList.Add(plants);
         }
 
         StartCoroutine(WindEffect());
@@ -49,7 +49,7 @@ public class Plants : MonoBehaviour
             var wy = Random.Range(min_wind_force.y, max_wind_force.y);
             var wz = Random.Range(min_wind_force.z, max_wind_force.z);
 
-            foreach (var obj in newOjbectList)
+            foreach (var obj in newObjectList)
             {
                 if (obj.GetComponent<Plant>().hit)
                     continue;
@@ -67,7 +67,7 @@ public class Plants : MonoBehaviour
     {
         if (other.gameObject.tag == "Player")
         {
-            foreach (var obj in newOjbectList)
+            foreach (var obj in newObjectList)
             {
                 if (obj.GetComponent<Plant>().cf.enabled)
                     obj.GetComponent<Plant>().FootprintEffect();
@@ -82,7 +82,7 @@ public class Plants : MonoBehaviour
     private void OnTriggerStay(Collider other)
     {
         if (other.gameObject.tag == "Player")
-            foreach (var obj in newOjbectList)
+            foreach (var obj in newObjectList)
                 if (obj.GetComponent<Plant>().cf.enabled)
                     obj.GetComponent<Plant>().FootprintEffect();
     }

@@ -492,7 +492,7 @@ public class ThirdPersonUserControl : MonoBehaviour
             Debug.Log("block");
             if (w.player)
             {
-                w.BlcokAttack(w);
+                w.BlockAttack(w);
                 StartCoroutine(GetComponent<ThirdPersonCharacter>().AttackExplosionForce(w.coll_obj, w.hitPosition, 0.2f, 0.1f, null, w));
             }
             if (player.consumeStamina(30))
@@ -510,9 +510,9 @@ public class ThirdPersonUserControl : MonoBehaviour
 
        
         float calc_damage = w.damage;
-        float tmp_givut_weaponForce; // 내 몸이 받는 힘
+        float tmp_received_weaponForce; // 내 몸이 받는 힘
         float tmp_explosion_force = 1 * w.weapon_force; // 상대가 얼만큼 날라가는지
-        tmp_givut_weaponForce = w.weapon_force * 0.25f;
+        tmp_received_weaponForce = w.weapon_force * 0.25f;
         // 무기 속성
         switch (w.weaponProperty)
         {
@@ -602,7 +602,7 @@ public class ThirdPersonUserControl : MonoBehaviour
                     pp.gameObject.transform.LookAt(w.hitPosition);
                     pp.GetComponent<MyParticle>().play_end_destory = true;
                     pp.Play();
-                    StartCoroutine(GetComponent<ThirdPersonCharacter>().AttackExplosionForce(w.coll_obj, w.hitPosition, tmp_givut_weaponForce, tmp_explosion_force, pp, w));
+                    StartCoroutine(GetComponent<ThirdPersonCharacter>().AttackExplosionForce(w.coll_obj, w.hitPosition, tmp_received_weaponForce, tmp_explosion_force, pp, w));
                 }
             }
             player.damage(calc_damage);
@@ -629,7 +629,7 @@ public class ThirdPersonUserControl : MonoBehaviour
             }
         }
     }
-    IEnumerator CreatedamageEffect(ParticleSystem ps, Weapon w)
+    IEnumerator CreateDamageEffect(ParticleSystem ps, Weapon w)
     {
         if (w.partsList != null)
         {
@@ -644,7 +644,7 @@ public class ThirdPersonUserControl : MonoBehaviour
     IEnumerator AttackExplosionForce(GameObject parent_obj, GameObject body, Vector3 hit, float RagDollDelayTime, float explosionForce, ParticleSystem ps, Weapon w)
     {
         GetComponent<RagDollManager>().on = true;
-        StartCoroutine(CreatedamageEffect(ps, w));
+        StartCoroutine(CreateDamageEffect(ps, w));
         yield return new WaitForSeconds(0.01f);
         if (body.GetComponent<Rigidbody>())
         {

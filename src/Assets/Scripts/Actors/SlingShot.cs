@@ -57,10 +57,10 @@ public class SlingShot : Spell
             ManagerClass.Instance.playerUi.GetComponent<UI>().GunCamOn(true, camTr);
             drawPoint.SetActive(true);
             pull = true;
-            StartCoroutine(PullTIme());
+            StartCoroutine(PullTime());
         }
     }
-    public IEnumerator PullTIme()
+    public IEnumerator PullTime()
     {
         anim.Play("preBowReady");
         ManagerClass.Instance.playerUi.GetComponent<UI>().slingShotPullRope.Play();

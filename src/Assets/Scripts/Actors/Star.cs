@@ -79,15 +79,15 @@ public class Star : MonoBehaviour
     {
         if (other.tag == "Player" && on)
         {
-            ParticleSystem collistionEffect = Instantiate<ParticleSystem>(CollisionEffect, transform.position, transform.rotation);
-            collistionEffect.GetComponent<MyParticle>().play_end_destory = true;
+            ParticleSystem collisionEffect = Instantiate<ParticleSystem>(CollisionEffect, transform.position, transform.rotation);
+            collisionEffect.GetComponent<MyParticle>().play_end_destory = true;
             ManagerClass.Instance.currentGameInfo.currentMap.instance_girlNpc.RecoveryHp(50);
             OffStar();
         }
         if (other.GetComponent<Bullet>() && on)
         {
-            ParticleSystem collistionEffect = Instantiate<ParticleSystem>(CollisionEffect, transform.position, transform.rotation);
-            collistionEffect.GetComponent<MyParticle>().play_end_destory = true;
+            ParticleSystem collisionEffect = Instantiate<ParticleSystem>(CollisionEffect, transform.position, transform.rotation);
+            collisionEffect.GetComponent<MyParticle>().play_end_destory = true;
             OffStar();
             Destroy(other.gameObject);
             ManagerClass.Instance.currentGameInfo.currentMap.instance_girlNpc.MovePosition = transform.position;

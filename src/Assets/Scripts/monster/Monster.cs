@@ -407,7 +407,7 @@ public class Monster : MonoBehaviour
             Debug.Log("block");
             if (w.player)
             {
-                w.BlcokAttack(w);
+                w.BlockAttack(w);
                 StartCoroutine(GetComponent<ThirdPersonCharacter>().AttackExplosionForce(w.coll_obj, w.hitPosition, 0.2f, 0.1f, null, w));
             }
             return; }

@@ -525,7 +525,7 @@ public class Weapon : Item
 
 
 
-    public void BlcokAttack(Weapon w)
+    public void BlockAttack(Weapon w)
     {
         if(w.rag != null)
         {
