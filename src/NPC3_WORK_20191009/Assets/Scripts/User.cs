@@ -23,18 +23,18 @@ public class User : MonoBehaviour
 
     public void addItem(Item item)
     {
-        bool newItem = false;
+        bool owned = false;
         foreach (Item i in userItemList)
         {
             if (i.name == item.name)
             {
-                newItem = true;
+                owned = true;
                 i.count += item.count;
                 Destroy(item.gameObject);
                 break;
             }
         }
-        if (newItem == false)
+        if (owned == false)
         {
             userItemList.Add(item);
             DontDestroyOnLoad(item);
@@ -65,18 +65,18 @@ public class User : MonoBehaviour
 
     public void addPlayCharacter(Player character)
     {
-        bool newItem = false;
+        bool owned = false;
         foreach (Player i in playCharacter_list)
         {
             if (i.name == character.name)
             {
-                newItem = true;
+                owned = true;
                
                 Destroy(character.gameObject);
                 break;
             }
         }
-        if (newItem == false)
+        if (owned == false)
         {
             playCharacter_list.Add(character);
         }
