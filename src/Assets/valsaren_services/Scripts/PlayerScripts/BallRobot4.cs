@@ -198,7 +198,7 @@ public class BallRobot4 : MonoBehaviour {
 		}
 		if (dropItemPrefab)
 		{
-			GameObject itemTmp = GameObject.Instantiate(dropItemPrefab) as GameObject;
+			GameObject itemTmp = GameObject.Instantiate(dropItemPrefab);
 			itemTmp.transform.SetParent(this.gameObject.transform);
 			itemTmp.name = this.gameObject.name + "drop_item";
 			itemTmp.transform.position = gameObject.transform.position;
